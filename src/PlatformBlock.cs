@@ -1,0 +1,8 @@
+using UnityEngine;
+using System;
+
+public class PlatformBlock : MonoBehaviour {
+
+    public Boolean IsTransparent;
+
+}
