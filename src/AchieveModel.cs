@@ -7,7 +7,7 @@
 using Assets.Scripts.IxradexFramework.FileSystem;
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.IxradexFramework.Helpers;
+using IxradexFramework.Helpers;
 
 public abstract class AchieveModel : IAchieveModel
 {

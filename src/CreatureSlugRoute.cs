@@ -11,7 +11,7 @@ public class CreatureSlugRoute {
     public CreatureSlugRouteDir Dir;
     public float Time;
 
-    public CreatureSlugRoute(CreatureSlugRouteDir dir, float time) {
+    public CreatureSlugRoute(CreatureSlugRouteDir dir, float time = 0f) {
         Dir = dir;
         Time = time;
     }

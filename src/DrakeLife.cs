@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.IxradexFramework;
 using Assets.Scripts.IxradexFramework.FileSystem;
+using IxradexFramework;
 
 public static class DrakeLife
 {

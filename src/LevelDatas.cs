@@ -1,4 +1,4 @@
-public static class LevelDatas  {
+namespace LevelDatas {
 
     public static class Layers
     {

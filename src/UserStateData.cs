@@ -6,7 +6,7 @@
  */
 using System.Collections.Generic;
 using Assets.Scripts.IxradexFramework.FileSystem;
-using Assets.Scripts.IxradexFramework.Helpers;
+using IxradexFramework.Helpers;
 
 public class UserStateData : FileManagedClass
 {

@@ -1,0 +1,7 @@
+/*
+ * Animation events that an enemy receives from its animated child object.
+ */
+public interface IEnemyAnimationEvents
+{
+    void OnFireEnd();
+}

@@ -1,0 +1,9 @@
+/*
+ * Stand-in for Unity's MeshRenderer: a Renderer for a mesh; nothing is drawn.
+ */
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

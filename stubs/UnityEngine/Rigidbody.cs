@@ -1,0 +1,43 @@
+/*
+ * Stand-in for Unity's Rigidbody: a velocity changed by forces and gravity and integrated each
+ * fixed step. There is no collision response; contacts only send messages.
+ */
+namespace UnityEngine
+{
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity = Vector3.zero;
+        public float mass = 1f;
+        public bool useGravity = true;
+        public bool isKinematic;
+        public RigidbodyConstraints constraints;
+
+        public void AddForce(Vector3 force)
+        {
+            AddForce(force, ForceMode.Force);
+        }
+
+        public void AddForce(Vector3 force, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
+                case ForceMode.Impulse: velocity += force * (1f / mass); break;
+                default: velocity += force; break;
+            }
+        }
+
+        internal void Integrate(float dt)
+        {
+            if (isKinematic)
+                return;
+            if (useGravity)
+                velocity += Physics.gravity * dt;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;
+            transform.position += velocity * dt;
+        }
+    }
+}
