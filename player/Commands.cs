@@ -5,6 +5,7 @@
  * carried out says why and the game goes on.
  */
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,29 @@ namespace Player
             UserStateData user = DrakeLife.UserState;
             if (user != null)
                 _out.WriteLine("progress: lives " + user.Lives + ", scores " + user.Scores + ", level " + user.CurrentLevelIndex + ", in level " + user.InLevel);
+            LevelController level = Object.FindObjectsOfType(typeof(LevelController)).Cast<LevelController>().FirstOrDefault();
+            if (level != null)
+                ShowLevel(level);
+        }
+
+        /// <summary>The hero and the enemies, partly from private state that no public member gives.</summary>
+        void ShowLevel(LevelController level)
+        {
+            Hero hero = level.HeroLogic;
+            Vector3 p = hero.transform.position;
+            int ammo = (int)Private(hero, "_ammoCount");
+            var keys = (List<int>)Private(level, "_heroKeys");
+            _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "hero: x {0:F2}, y {1:F2}, z {2:F2}, ammo {3}, hat {4}, keys {5}, secrets {6}/{7}",
+                p.x, p.y, p.z, ammo, hero.HasHeroHat() ? "yes" : "no", keys.Count == 0 ? "none" : string.Join(" ", keys),
+                Private(level, "_secretsCollected"), Private(level, "_secretCountOnLevel")));
+            var enemies = ((List<IEnemy>)Private(level, "_enemies"))
+                .Where(e => !e.IsDestoyed() && e.IsAlive()).Select(e => e.GetEnemyType().ToString()).ToList();
+            _out.WriteLine("enemies alive " + enemies.Count + (enemies.Count > 0 ? ": " + string.Join(", ", enemies) : ""));
+        }
+
+        static object Private(object owner, string field)
+        {
+            return owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
     }
 }

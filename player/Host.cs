@@ -16,6 +16,9 @@ namespace Player
             SceneManager.AddScene(1, () => StoryScene.Build(1));
             SceneManager.AddScene(2, () => StoryScene.Build(2));
             SceneManager.AddScene(3, () => StoryScene.Build(3));
+            SceneManager.AddScene(4, LevelScene.Build);
+            Prefabs.Register();
+            Enemies.RegisterPrefabs();
             Resources.Add("Images/LoadingScreen", () => new Texture2D(1, 1) { name = "LoadingScreen" });
             SceneManager.LoadScene(0);
             Engine.Step();

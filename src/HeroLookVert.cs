@@ -1,11 +1,11 @@
 /*
- * Where the hero aims vertically: straight ahead (IDLE), up or down. MIDDLE asks the level
- * controller for a horizontal shot spread over three rays.
+ * Where the hero aims vertically: straight ahead, up or down. The hero calls straight ahead IDLE
+ * and the level controller's shot spread calls it MIDDLE: both name the same value.
  */
 public enum HeroLookVert
 {
     IDLE,
-    MIDDLE,
+    MIDDLE = IDLE,
     UP,
     DOWN,
 }

@@ -2,7 +2,8 @@
  * Stand-in for Unity's Animator: a store of bool, float and trigger parameters and of layer
  * weights, with no state machine. In place of the animation clips' events, a scene may attach an
  * event to a parameter: when that trigger is set, or that bool turns true, the named function is
- * sent to the Animator's object after the given delay, counted while the Animator is enabled.
+ * sent to the Animator's object after the given delay, counted while the Animator is enabled. An
+ * event on no parameter belongs to the default clip, which starts whenever the object is switched on.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +15,7 @@ namespace UnityEngine
     {
         sealed class ClipEvent
         {
-            public int Parameter;
+            public int? Parameter;
             public string Function;
             public float Delay;
             public object Argument;
@@ -50,10 +51,10 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Stand-in only: the scene's clip event on a parameter.</summary>
+        /// <summary>Stand-in only: the scene's clip event on a parameter (null: on the default clip).</summary>
         public void AddEvent(string parameter, string function, float delay = 0f, object argument = null)
         {
-            _events.Add(new ClipEvent { Parameter = StringToHash(parameter), Function = function, Delay = delay, Argument = argument });
+            _events.Add(new ClipEvent { Parameter = parameter == null ? (int?)null : StringToHash(parameter), Function = function, Delay = delay, Argument = argument });
         }
 
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
@@ -102,7 +103,15 @@ namespace UnityEngine
             return _bools.Where(b => b.Value).Select(b => b.Key).Concat(_triggers).Select(id => _names.TryGetValue(id, out string n) ? n : id.ToString());
         }
 
-        void Fire(int id)
+        internal void Activated(bool active)
+        {
+            if (active)
+                Fire(null);
+            else
+                _pending?.Clear();
+        }
+
+        void Fire(int? id)
         {
             foreach (ClipEvent e in _events.Where(e => e.Parameter == id))
                 _pending.Add(new Pending { Event = e, Left = e.Delay });

@@ -59,6 +59,9 @@ namespace UnityEngine
             if (was && !activeInHierarchy)
                 foreach (MonoBehaviour mb in GetComponentsInHierarchy<MonoBehaviour>(true))
                     mb.StopAllCoroutines();
+            if (was != activeInHierarchy)
+                foreach (Animator a in GetComponentsInHierarchy<Animator>(true))
+                    a.Activated(!was);
         }
 
         public T AddComponent<T>() where T : Component
@@ -77,7 +80,6 @@ namespace UnityEngine
         internal void Attach(Component c)
         {
             c._gameObject = this;
-            c.name = name;
             _components.Add(c);
             if (c is MonoBehaviour mb)
                 Engine.PendingAwake.Add(mb);

@@ -16,8 +16,14 @@ namespace UnityEngine
 
         public string name
         {
-            get { return _name; }
-            set { _name = value; }
+            get { return this is Component c && c._gameObject != null ? c._gameObject.name : _name; }
+            set
+            {
+                if (this is Component c && c._gameObject != null)
+                    c._gameObject.name = value;
+                else
+                    _name = value;
+            }
         }
 
         public HideFlags hideFlags { get; set; }

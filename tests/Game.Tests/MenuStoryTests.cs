@@ -48,8 +48,15 @@ namespace Game.Tests
             Fresh game = Fresh.Start();
             game.Run("call MainController GoToPlay", "call StoryController PressNext");
             Assert.True(DrakeLife.UserState.InLevel);
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
 
             Fresh again = Fresh.Start(game.SaveFolder);
+            Assert.True(DrakeLife.UserState.InLevel);
+            again.Run("call MainController GoToPlay");
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+
+            Fresh.Start().Run("call MainController GoToPlay", "back");
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
             Assert.True(DrakeLife.UserState.InLevel);
         }
 

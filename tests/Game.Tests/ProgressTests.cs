@@ -109,6 +109,11 @@ namespace Game.Tests
             game.Run("call MainController GoToPlay");
             Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
 
+            DrakeLife.UserState.InLevel = true;
+            DrakeLife.GoToMenu();
+            game.Run("frames 1", "call MainController GoToPlay");
+            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
+
             DrakeLife.UserState.Lives = 0;
             DrakeLife.GoToMenu();
             game.Run("frames 1", "call MainController GoToPlay");

@@ -64,47 +64,30 @@ namespace Assets.Scripts.IxradexFramework.FileSystem
         }
 
         /// <summary>
-        /// Replaces the stored file. A write that fails is logged and leaves the old file as it
-        /// was.
+        /// Replaces the stored file.
         /// </summary>
         public void Save(string file, List<FileManagerData> datas)
         {
-            string path = GetPath(file);
-            string tempPath = path + ".tmp";
-            try
+            Directory.CreateDirectory(Application.persistentDataPath);
+            using (BinaryWriter writer = new BinaryWriter(File.Create(GetPath(file))))
             {
-                string folder = Application.persistentDataPath;
-                if (!string.IsNullOrEmpty(folder))
+                writer.Write(datas.Count);
+                foreach (FileManagerData data in datas)
                 {
-                    Directory.CreateDirectory(folder);
-                }
-                using (BinaryWriter writer = new BinaryWriter(File.Create(tempPath)))
-                {
-                    writer.Write(datas.Count);
-                    foreach (FileManagerData data in datas)
+                    writer.Write((byte)data.DataType);
+                    switch (data.DataType)
                     {
-                        writer.Write((byte)data.DataType);
-                        switch (data.DataType)
-                        {
-                            case FileManagerTypes.Int32:
-                                writer.Write(Convert.ToInt32(data.DataValue));
-                                break;
-                            case FileManagerTypes.Single:
-                                writer.Write(Convert.ToSingle(data.DataValue));
-                                break;
-                            case FileManagerTypes.Boolean:
-                                writer.Write(Convert.ToBoolean(data.DataValue));
-                                break;
-                            default:
-                                throw new ArgumentException("Unknown save entry type " + data.DataType + " for file " + file);
-                        }
+                        case FileManagerTypes.Int32:
+                            writer.Write(Convert.ToInt32(data.DataValue));
+                            break;
+                        case FileManagerTypes.Single:
+                            writer.Write(Convert.ToSingle(data.DataValue));
+                            break;
+                        default:
+                            writer.Write(Convert.ToBoolean(data.DataValue));
+                            break;
                     }
                 }
-                File.Move(tempPath, path, true);
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Debug.Log("FileManager: could not save " + path + ": " + e.Message);
             }
         }
 
@@ -121,16 +104,9 @@ namespace Assets.Scripts.IxradexFramework.FileSystem
         public void Delete(string file)
         {
             string path = GetPath(file);
-            try
+            if (File.Exists(path))
             {
-                if (File.Exists(path))
-                {
-                    File.Delete(path);
-                }
-            }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
-            {
-                Debug.Log("FileManager: could not delete " + path + ": " + e.Message);
+                File.Delete(path);
             }
         }
 
@@ -194,7 +170,7 @@ namespace Assets.Scripts.IxradexFramework.FileSystem
                     return datas;
                 }
             }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException)
+            catch (IOException e)
             {
                 Debug.Log("FileManager: could not read " + path + ": " + e.Message);
                 return null;
