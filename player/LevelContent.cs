@@ -225,7 +225,7 @@ namespace Player
             dropper.transform.localPosition = localPosition;
             dropper.EnableLeft = true;
             dropper.EnableBottom = true;
-            dropper.EnemiesForSpawn = new List<HeartsDropperData> { new HeartsDropperData { Enemy = template, Time = 0f, MaxCount = 8 } };
+            dropper.EnemiesForSpawn = new List<HeartsDropperData> { new HeartsDropperData { Enemy = template, Time = 1f, MaxCount = 8 } };
 
             dropper.Spawner = Kit.Obj<HeartsSpawnerLogic>("Spawner", dropper.gameObject);
             dropper.Spawner.ShpereToRotating = Kit.Obj("Sphere", dropper.Spawner.gameObject);

@@ -1,9 +1,9 @@
 /*
  * Scene 4, level 1, as its scene file holds it: the level controller with everything it is wired
  * to (loading image, camera, sound, hero, boss, placers, navigation, panels), the floor, and region
- * B of the layout: wall, step, items with one secret, key and locked door, the door pair, the
- * zombie and the exit door. LevelEnemies and LevelContent add the other regions, BuilderTool the
- * level-building tool.
+ * B of the layout: wall, step, items with one secret, key and locked door, the door pairs to
+ * regions A and C, the zombie and the exit door. LevelEnemies and LevelContent add the other
+ * regions, BuilderTool the level-building tool.
  */
 using System.Collections.Generic;
 using System.Reflection;
@@ -56,6 +56,10 @@ namespace Player
             doorA.DoorForMove = doorB;
             doorB.DoorForMove = doorA;
             Door("DoorExit", doors, 90f).IsExit = true;
+            DoorLogic doorStart = Door("DoorStart", doors, -5f);
+            DoorLogic doorC = Door("DoorC", doors, 402f);
+            doorStart.DoorForMove = doorC;
+            doorC.DoorForMove = doorStart;
 
             Enemies.Build(EnemyTypes.Zombie, level.EnemiesPlacer, new Vector3(70f, 0f, 0f), new Vector3(65f, 0f, 0f), new Vector3(75f, 0f, 0f));
 
@@ -162,12 +166,13 @@ namespace Player
             return hero;
         }
 
-        /// <summary>A sign over the hero's head, hidden until shown.</summary>
+        /// <summary>A sign over the hero's head, hidden until shown; its clip hides it again.</summary>
         static SpriteAnimWithEvent Bubble(string name, GameObject hero)
         {
             SpriteAnimWithEvent bubble = Kit.Obj<SpriteAnimWithEvent>(name, hero, false);
             bubble.transform.localPosition = new Vector3(0f, 1.8f, 0f);
             bubble.gameObject.AddComponent<SpriteRenderer>().sprite = new Sprite { name = name };
+            bubble.gameObject.AddComponent<Animator>().AddEvent(null, "EventHide", 1f);
             return bubble;
         }
 
@@ -218,9 +223,8 @@ namespace Player
         }
 
         /// <summary>
-        /// A row of the win panel. Its clip starts as the row first shows (the stand-in counts a
-        /// clip's time only while its object is active) and ends with ShowNext, which shows the
-        /// next row through ActionFunction.
+        /// A row of the win panel. Its clip plays as the row shows and ends with ShowNext, which
+        /// shows the next row through ActionFunction.
         /// </summary>
         static PanelWinLine Line(string name, GameObject panel, bool active)
         {
@@ -228,9 +232,7 @@ namespace Player
             line.TextValue = Kit.Label(name + "Value", "", line.gameObject);
             line.TextBonusValue = Kit.Label(name + "Bonus", "", line.gameObject);
             line.TextBonusValue.gameObject.SetActive(false);
-            Animator anim = line.gameObject.AddComponent<Animator>();
-            anim.AddEvent("Show", "ShowNext", 0.5f);
-            anim.SetTrigger("Show");
+            line.gameObject.AddComponent<Animator>().AddEvent(null, "ShowNext", 0.5f);
             return line;
         }
 

@@ -61,7 +61,8 @@ namespace UnityEngine
                     mb.StopAllCoroutines();
             if (was != activeInHierarchy)
                 foreach (Animator a in GetComponentsInHierarchy<Animator>(true))
-                    a.Activated(!was);
+                    if (was || a.gameObject.activeInHierarchy)
+                        a.Activated(!was);
         }
 
         public T AddComponent<T>() where T : Component

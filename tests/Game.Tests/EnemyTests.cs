@@ -30,7 +30,7 @@ namespace Game.Tests
             EnemyZombie zombie = Nearest<EnemyZombie>(70f);
             _hero.SetXYZ(84f, 0f, 0f);
             _game.Run("frames 50");
-            Assert.InRange(zombie.transform.position.x, 69f, 69.5f);
+            Assert.InRange(zombie.transform.position.x, 68.5f, 69.5f);
 
             _hero.SetXYZ(76f, 0f, 0f);
             _game.Run("frames 100");

@@ -207,7 +207,7 @@ namespace Game.Tests
             Press(game, Fire, 16);
             Press(game, Fire, 16);
             Assert.Equal(zombies - 1, Zombies());
-            game.Run("frames 260");
+            game.Run("frames 320");
             Assert.Equal(zombies, Zombies());
 
             HeartsMotherLogic mother = Object.FindObjectsOfType(typeof(HeartsMotherLogic)).Cast<HeartsMotherLogic>().Single();
