@@ -27,8 +27,6 @@ namespace UnityEngine
             public float Left;
         }
 
-        static readonly Dictionary<int, string> _names = new Dictionary<int, string>();
-
         readonly Dictionary<int, bool> _bools = new Dictionary<int, bool>();
         readonly Dictionary<int, float> _floats = new Dictionary<int, float>();
         readonly HashSet<int> _triggers = new HashSet<int>();
@@ -46,7 +44,6 @@ namespace UnityEngine
                 int hash = (int)2166136261;
                 foreach (char ch in name)
                     hash = (hash ^ ch) * 16777619;
-                _names[hash] = name;
                 return hash;
             }
         }
@@ -69,9 +66,6 @@ namespace UnityEngine
                 Fire(id);
         }
 
-        public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
-        public float GetFloat(int id) { return _floats.TryGetValue(id, out float v) ? v : 0f; }
-
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { _floats[id] = value; }
 
@@ -81,8 +75,6 @@ namespace UnityEngine
             _triggers.Add(id);
             Fire(id);
         }
-
-        public void ResetTrigger(string name) { _triggers.Remove(StringToHash(name)); }
 
         /// <summary>Stand-in only: whether a trigger was set and not reset.</summary>
         public bool IsTriggerSet(string name) { return _triggers.Contains(StringToHash(name)); }
@@ -95,12 +87,6 @@ namespace UnityEngine
         {
             if (layerIndex >= 0 && layerIndex < layers.Count)
                 _weights[layerIndex] = weight;
-        }
-
-        /// <summary>Stand-in only: the names of the bools that are true now, and the triggers set.</summary>
-        public IEnumerable<string> ActiveParameters()
-        {
-            return _bools.Where(b => b.Value).Select(b => b.Key).Concat(_triggers).Select(id => _names.TryGetValue(id, out string n) ? n : id.ToString());
         }
 
         internal void Activated(bool active)

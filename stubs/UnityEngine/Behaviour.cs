@@ -6,7 +6,5 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-
-        public bool isActiveAndEnabled { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
     }
 }

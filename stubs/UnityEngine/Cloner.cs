@@ -58,7 +58,7 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0)
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false))
                         f.SetValue(to, Remap(f.GetValue(from), map));
         }
 

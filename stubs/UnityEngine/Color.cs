@@ -38,12 +38,6 @@ namespace UnityEngine
 
         public static Color blue { get { return new Color(0f, 0f, 1f, 1f); } }
 
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-
-        public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
-
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
         public static Color operator *(Color a, float b)
         {
             return new Color(a.r * b, a.g * b, a.b * b, a.a * b);

@@ -21,8 +21,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
 
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-
         public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(); }
@@ -32,7 +30,5 @@ namespace UnityEngine
         public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(); }
 
         public void SendMessage(string methodName, object value = null) { _gameObject.SendMessage(methodName, value); }
-
-        public bool CompareTag(string tag) { return _gameObject.tag == tag; }
     }
 }

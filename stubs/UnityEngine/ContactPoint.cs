@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public Vector3 point { get; internal set; }
         public Vector3 normal { get; internal set; }
-        public Collider thisCollider { get; internal set; }
         public Collider otherCollider { get; internal set; }
     }
 }

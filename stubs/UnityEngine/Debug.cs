@@ -13,11 +13,6 @@ namespace UnityEngine
             Write("[log] ", message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Write("[warning] ", message);
-        }
-
         public static void LogError(object message)
         {
             Write("[error] ", message);

@@ -154,11 +154,6 @@ namespace UnityEngine
                     Engine.Send(mb, methodName, value);
         }
 
-        public bool CompareTag(string tag)
-        {
-            return this.tag == tag;
-        }
-
         public static GameObject FindGameObjectWithTag(string tag)
         {
             return Live.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);

@@ -37,12 +37,6 @@ namespace UnityEngine
             _floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            float value;
-            return _floats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public void SetTextureOffset(string name, Vector2 value)
         {
             _textureOffsets[name] = value;

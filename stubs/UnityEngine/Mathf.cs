@@ -1,6 +1,6 @@
 /*
  * Stand-in for Unity's Mathf: float maths helpers with Unity's conventions (Lerp clamps t,
- * Sign(0) is 1, Approximately compares with a relative tolerance).
+ * Sign(0) is 1).
  */
 using System;
 
@@ -10,11 +10,7 @@ namespace UnityEngine
     {
         public const float PI = (float)Math.PI;
 
-        public const float Deg2Rad = PI / 180f;
-
         public const float Rad2Deg = 180f / PI;
-
-        public static readonly float Epsilon = float.Epsilon;
 
         public static float Lerp(float a, float b, float t)
         {
@@ -104,21 +100,9 @@ namespace UnityEngine
             return (float)Math.Acos(f);
         }
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
-
         public static float Repeat(float t, float length)
         {
             return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
-        }
-
-        public static float MoveTowards(float current, float target, float maxDelta)
-        {
-            if (Math.Abs(target - current) <= maxDelta)
-                return target;
-            return current + Sign(target - current) * maxDelta;
         }
     }
 }

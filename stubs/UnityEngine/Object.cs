@@ -64,28 +64,10 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            T clone = Instantiate(original);
-            Transform t = (clone as GameObject)?.transform ?? (clone as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return clone;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            if (original is GameObject go)
-                return Cloner.Clone(go) as T;
-            if (original is Component c)
-            {
-                GameObject copy = Cloner.Clone(c.gameObject);
-                return copy.GetComponents<Component>()[Array.IndexOf(c.gameObject.GetComponents<Component>(), c)] as T;
-            }
-            T other = (T)original.MemberwiseClone();
-            other._destroyed = false;
-            return other;
+            GameObject clone = Cloner.Clone(original as GameObject);
+            clone.transform.position = position;
+            clone.transform.rotation = rotation;
+            return clone as T;
         }
 
         public static void Destroy(Object obj)
@@ -100,7 +82,7 @@ namespace UnityEngine
             Engine.Schedule(t, () => DestroyImmediate(obj));
         }
 
-        public static void DestroyImmediate(Object obj)
+        internal static void DestroyImmediate(Object obj)
         {
             if (obj == null)
                 return;

@@ -23,11 +23,6 @@ namespace UnityEngine
             _ignore[layer2, layer1] = ignore;
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return _ignore[layer1, layer2];
-        }
-
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask)
         {
             hitInfo = new RaycastHit();
@@ -159,7 +154,7 @@ namespace UnityEngine
                 normal = new Vector3(0f, away.y >= 0f ? 1f : -1f, 0f);
             else
                 normal = new Vector3(0f, 0f, away.z >= 0f ? 1f : -1f);
-            ContactPoint point = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, thisCollider = self, otherCollider = other };
+            ContactPoint point = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, otherCollider = other };
             return new Collision { collider = other, contacts = new[] { point } };
         }
 

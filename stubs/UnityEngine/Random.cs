@@ -42,22 +42,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        // A float between min and max, both included.
-        public static float Range(float min, float max)
-        {
-            return min + (max - min) * value;
-        }
-
-        // An int from min up to but not including max; min when they are equal. When min > max,
-        // an int from max (excluded) up to min (included).
-        public static int Range(int min, int max)
-        {
-            if (min < max)
-                return Source.Next(min, max);
-            if (min == max)
-                return min;
-            return Source.Next(max + 1, min + 1);
-        }
     }
 }

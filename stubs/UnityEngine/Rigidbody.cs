@@ -7,8 +7,6 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity = Vector3.zero;
-        public float mass = 1f;
-        public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
 
@@ -21,9 +19,8 @@ namespace UnityEngine
         {
             switch (mode)
             {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
+                case ForceMode.Force:
                 case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force * (1f / mass); break;
                 default: velocity += force; break;
             }
         }
@@ -32,8 +29,7 @@ namespace UnityEngine
         {
             if (isKinematic)
                 return;
-            if (useGravity)
-                velocity += Physics.gravity * dt;
+            velocity += Physics.gravity * dt;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) velocity.x = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) velocity.y = 0f;
             if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) velocity.z = 0f;

@@ -29,13 +29,6 @@ namespace UnityEngine
 
         public Transform root { get { return _parent == null ? this : _parent.root; } }
 
-        public int childCount { get { return _children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return _children[index];
-        }
-
         public Transform Find(string name)
         {
             return _children.FirstOrDefault(c => c.gameObject.name == name);
@@ -86,12 +79,6 @@ namespace UnityEngine
         {
             get { return rotation.eulerAngles; }
             set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return _localRotation.eulerAngles; }
-            set { _localRotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale

@@ -57,11 +57,6 @@ namespace UnityEngine
             }
         }
 
-        public void Normalize()
-        {
-            this = normalized;
-        }
-
         public void Set(float newX, float newY, float newZ)
         {
             x = newX;
