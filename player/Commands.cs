@@ -48,8 +48,12 @@ namespace Player
                     Call(words);
                     break;
                 case "back":
+                    int scene = SceneManager.GetActiveScene().handle;
                     Input.PressKey(KeyCode.Escape);
                     Engine.Step();
+                    // A screen that back loaded starts before the next command, as after a call.
+                    if (SceneManager.GetActiveScene().handle != scene)
+                        Engine.Step();
                     _out.WriteLine("pressed back");
                     break;
                 case "touch":
@@ -136,6 +140,8 @@ namespace Player
             _out.WriteLine("showing: " + string.Join(", ", shown));
             foreach (Text text in Object.FindObjectsOfType(typeof(Text)).Cast<Text>())
                 _out.WriteLine("text " + text.gameObject.name + ": " + text.text);
+            _out.WriteLine("settings: language " + DrakeLife.Language + ", sound " + (DrakeLife.SoundEnabled ? "on" : "off") + " (volume "
+                + AudioListener.volume.ToString(CultureInfo.InvariantCulture) + "), music " + (DrakeLife.MusicEnabled ? "on" : "off"));
             UserStateData user = DrakeLife.UserState;
             if (user != null)
                 _out.WriteLine("progress: lives " + user.Lives + ", scores " + user.Scores + ", level " + user.CurrentLevelIndex + ", in level " + user.InLevel);
@@ -144,7 +150,7 @@ namespace Player
                 ShowLevel(level);
         }
 
-        /// <summary>The hero and the enemies, partly from private state that no public member gives.</summary>
+        /// <summary>The hero, the sign over him, the enemies, the floating scores and the pieces near him, partly from private state that no public member gives.</summary>
         void ShowLevel(LevelController level)
         {
             Hero hero = level.HeroLogic;
@@ -154,9 +160,23 @@ namespace Player
             _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "hero: x {0:F2}, y {1:F2}, z {2:F2}, ammo {3}, hat {4}, keys {5}, secrets {6}/{7}",
                 p.x, p.y, p.z, ammo, hero.HasHeroHat() ? "yes" : "no", keys.Count == 0 ? "none" : string.Join(" ", keys),
                 Private(level, "_secretsCollected"), Private(level, "_secretCountOnLevel")));
+            var signs = new[] { (hero.SpriteDoorNeedKey, "need key"), (hero.SpriteAmmoEmpty, "empty gun"), (hero.SpriteAmmoReload, "reloading") };
+            foreach (var (sign, meaning) in signs.Where(s => s.Item1.gameObject.activeInHierarchy))
+                _out.WriteLine("sign over the hero: " + meaning);
             var enemies = ((List<IEnemy>)Private(level, "_enemies"))
-                .Where(e => !e.IsDestoyed() && e.IsAlive()).Select(e => e.GetEnemyType().ToString()).ToList();
+                .Where(e => !e.IsDestoyed() && e.IsAlive()).Select(e => e.GetEnemyType() + " " + At(((Component)e).transform)).ToList();
             _out.WriteLine("enemies alive " + enemies.Count + (enemies.Count > 0 ? ": " + string.Join(", ", enemies) : ""));
+            foreach (ItemScoreLogic score in level.ScorePlacer.GetComponentsInChildren<ItemScoreLogic>())
+                _out.WriteLine("floating score: " + score.Sprite.sprite.name + " " + At(score.transform));
+            var pieces = Object.FindObjectsOfType(typeof(CreatureMeat)).Cast<CreatureMeat>()
+                .Where(m => Vector3.Distance(m.transform.position, p) <= 10f).Select(m => m.gameObject.name.Replace("(Clone)", "") + " " + At(m.transform)).ToList();
+            if (pieces.Count > 0)
+                _out.WriteLine("pieces near the hero: " + string.Join(", ", pieces));
+        }
+
+        static string At(Transform t)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", t.position.x, t.position.y);
         }
 
         static object Private(object owner, string field)

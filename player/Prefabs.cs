@@ -1,8 +1,7 @@
 /*
  * The prefabs that LevelController loads through Resources (all but the enemies, which Enemies
  * registers): meat, the floating score, the effects, Babka's knife and the hero's thrown barchar,
- * each with the components its users look up. The stand-in has no collision response, so the meat
- * that the hero can step on is kinematic: it stays where it was thrown out.
+ * each with the components its users look up.
  */
 using UnityEngine;
 
@@ -33,13 +32,12 @@ namespace Player
         }
 
         /// <summary>A piece on the EnemyMeat layer with a box, a body and a turning sprite child.</summary>
-        static GameObject Piece(string name, bool kinematic, out Rigidbody body, out SpriteRenderer sprite)
+        static GameObject Piece(string name, out Rigidbody body, out SpriteRenderer sprite)
         {
             GameObject go = Kit.Obj(name);
             go.layer = LevelDatas.Layers.EnemyMeat;
             go.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 1f);
             body = go.AddComponent<Rigidbody>();
-            body.isKinematic = kinematic;
             body.constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
             sprite = Kit.Obj<SpriteRenderer>("Sprite", go);
             sprite.sprite = new Sprite { name = name };
@@ -48,7 +46,7 @@ namespace Player
 
         static Object Meat(string name)
         {
-            GameObject go = Piece(name, true, out Rigidbody body, out SpriteRenderer sprite);
+            GameObject go = Piece(name, out Rigidbody body, out SpriteRenderer sprite);
             EnMeat meat = go.AddComponent<EnMeat>();
             (meat.Rigidbody, meat.Sprite, meat.Renderer, meat.MeshObject) = (body, sprite, sprite, sprite.gameObject);
             (meat.SpriteToFall, meat.SpriteToStop) = (new Sprite { name = name + "Fall" }, new Sprite { name = name + "Stop" });
@@ -57,7 +55,7 @@ namespace Player
 
         static Object Brain(string name)
         {
-            GameObject go = Piece(name, true, out Rigidbody body, out SpriteRenderer sprite);
+            GameObject go = Piece(name, out Rigidbody body, out SpriteRenderer sprite);
             EnMeatBrain meat = go.AddComponent<EnMeatBrain>();
             (meat.Rigidbody, meat.Sprite, meat.Renderer, meat.MeshObject) = (body, sprite, sprite, sprite.gameObject);
             (meat.SpriteToFall, meat.SpriteToStop) = (new Sprite { name = name + "Fall" }, new Sprite { name = name + "Stop" });
@@ -66,7 +64,7 @@ namespace Player
 
         static Object Bone(string name)
         {
-            GameObject go = Piece(name, true, out Rigidbody body, out SpriteRenderer sprite);
+            GameObject go = Piece(name, out Rigidbody body, out SpriteRenderer sprite);
             EnMeatBone meat = go.AddComponent<EnMeatBone>();
             (meat.Rigidbody, meat.Sprite, meat.Renderer, meat.MeshObject) = (body, sprite, sprite, sprite.gameObject);
             (meat.SpriteToFall, meat.SpriteToStop) = (new Sprite { name = name + "Fall" }, new Sprite { name = name + "Stop" });
@@ -76,7 +74,7 @@ namespace Player
         /// <summary>Blood falls under gravity and fades once it meets a floor.</summary>
         static Object Blood()
         {
-            GameObject go = Piece("bloodMeat", false, out Rigidbody body, out SpriteRenderer sprite);
+            GameObject go = Piece("bloodMeat", out Rigidbody body, out SpriteRenderer sprite);
             BloodMeat blood = go.AddComponent<BloodMeat>();
             (blood.Rigidbody, blood.Sprite, blood.Renderer, blood.MeshObject) = (body, sprite, sprite, sprite.gameObject);
             (blood.SpriteToFall, blood.SpriteToStop) = (new Sprite { name = "bloodFall" }, new Sprite { name = "bloodStop" });
@@ -86,7 +84,7 @@ namespace Player
         /// <summary>A shell casing falls under gravity, bounces off the floor and fades.</summary>
         static Object Sleeve()
         {
-            GameObject go = Piece("gunSleeve", false, out Rigidbody body, out SpriteRenderer sprite);
+            GameObject go = Piece("gunSleeve", out Rigidbody body, out SpriteRenderer sprite);
             SpriteGunSleeveDrop sleeve = go.AddComponent<SpriteGunSleeveDrop>();
             (sleeve.Rigidbody, sleeve.Sprite, sleeve.Renderer, sleeve.MeshObject) = (body, sprite, sprite, sprite.gameObject);
             (sleeve.SpriteToFall, sleeve.SpriteToStop) = (new Sprite { name = "gunSleeveFall" }, new Sprite { name = "gunSleeveStop" });

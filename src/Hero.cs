@@ -1179,7 +1179,7 @@ public class Hero : CreatureHero, IPlayerControledObject
         _fireEmptyPauseTime = 0f;
 
         AnimationFire();
-        _ammoCount -= 0;
+        _ammoCount -= 1;
         AmmoShowCurrentOnPanel();
         SoundFire();
 

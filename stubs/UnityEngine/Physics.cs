@@ -1,9 +1,12 @@
 /*
  * Stand-in for Unity's Physics, with axis-aligned boxes only. Linecast finds the nearest enabled
  * collider on the masked layers that the segment enters. After each fixed step the rigidbodies move,
- * then every pair of overlapping colliders whose layers collide gets OnTriggerEnter / OnTriggerExit
- * (when either is a trigger) or OnCollisionEnter (when neither is), provided one of them has a
- * Rigidbody; both objects are told.
+ * and each body that is not kinematic is pushed out of the solid colliders without a Rigidbody that
+ * it entered, along the axis of least overlap, its velocity into them stopped and its sliding along
+ * them slowed by friction. Then every pair of colliders that overlap, or touch after such a push,
+ * whose layers collide gets OnTriggerEnter / OnTriggerExit (when either is a trigger) or
+ * OnCollisionEnter (when neither is), provided one of them has a Rigidbody; both objects are told.
+ * A body resting on a collider stays in contact with it, so OnCollisionEnter comes once when it lands.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -14,6 +17,9 @@ namespace UnityEngine
     {
         static readonly bool[,] _ignore = new bool[32, 32];
         static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
+
+        /// <summary>Unity's default dynamic friction.</summary>
+        const float Friction = 0.6f;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
@@ -91,6 +97,7 @@ namespace UnityEngine
             foreach (Collider c in all)
                 if (c.GetBox(out Vector3 min, out Vector3 max))
                     boxes[c] = (min, max);
+            HashSet<(Collider, Collider)> pushed = Resolve(boxes);
             var now = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             List<Collider> list = boxes.Keys.ToList();
@@ -103,7 +110,7 @@ namespace UnityEngine
                     Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
                     if ((ra == null && rb == null) || (ra != null && ra == rb))
                         continue;
-                    if (!Overlap(boxes[a], boxes[b]))
+                    if (!Overlap(boxes[a], boxes[b]) && !pushed.Contains((a, b)) && !pushed.Contains((b, a)))
                         continue;
                     var pair = (a, b);
                     now.Add(pair);
@@ -136,6 +143,35 @@ namespace UnityEngine
                 }
         }
 
+        /// <summary>Pushes each body that is not kinematic out of the solid colliders without a Rigidbody; returns the pairs pushed apart.</summary>
+        static HashSet<(Collider, Collider)> Resolve(Dictionary<Collider, (Vector3 min, Vector3 max)> boxes)
+        {
+            var pushed = new HashSet<(Collider, Collider)>();
+            foreach (Collider c in boxes.Keys.ToList())
+            {
+                Rigidbody body = c.attachedRigidbody;
+                if (body == null || body.isKinematic || c.isTrigger)
+                    continue;
+                foreach (Collider s in boxes.Keys.ToList())
+                {
+                    if (s.isTrigger || s.attachedRigidbody != null || _ignore[c.gameObject.layer, s.gameObject.layer] || !Overlap(boxes[c], boxes[s]))
+                        continue;
+                    Vector3 normal = Normal(boxes[c], boxes[s], out Vector3 depth);
+                    Vector3 push = Vector3.Scale(normal, depth);
+                    body.transform.position += push;
+                    // The velocity into the box stops; friction takes as much off the sliding along it.
+                    float along = Vector3.Dot(body.velocity, normal), into = Mathf.Min(0f, along);
+                    Vector3 slide = body.velocity - normal * along;
+                    float keep = slide.magnitude > 0f ? Mathf.Max(0f, 1f + Friction * into / slide.magnitude) : 0f;
+                    body.velocity = normal * (along - into) + slide * keep;
+                    foreach (Collider own in boxes.Keys.Where(k => k.attachedRigidbody == body).ToList())
+                        boxes[own] = (boxes[own].min + push, boxes[own].max + push);
+                    pushed.Add((c, s));
+                }
+            }
+            return pushed;
+        }
+
         static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
             return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
@@ -145,17 +181,21 @@ namespace UnityEngine
         {
             Vector3 lo = new Vector3(Mathf.Max(a.min.x, b.min.x), Mathf.Max(a.min.y, b.min.y), Mathf.Max(a.min.z, b.min.z));
             Vector3 hi = new Vector3(Mathf.Min(a.max.x, b.max.x), Mathf.Min(a.max.y, b.max.y), Mathf.Min(a.max.z, b.max.z));
-            Vector3 depth = hi - lo;
-            Vector3 away = (a.min + a.max) * 0.5f - (b.min + b.max) * 0.5f;
-            Vector3 normal;
-            if (depth.x <= depth.y && depth.x <= depth.z)
-                normal = new Vector3(away.x >= 0f ? 1f : -1f, 0f, 0f);
-            else if (depth.y <= depth.z)
-                normal = new Vector3(0f, away.y >= 0f ? 1f : -1f, 0f);
-            else
-                normal = new Vector3(0f, 0f, away.z >= 0f ? 1f : -1f);
-            ContactPoint point = new ContactPoint { point = (lo + hi) * 0.5f, normal = normal, otherCollider = other };
+            ContactPoint point = new ContactPoint { point = (lo + hi) * 0.5f, normal = Normal(a, b, out Vector3 depth), otherCollider = other };
             return new Collision { collider = other, contacts = new[] { point } };
+        }
+
+        /// <summary>The unit axis of least overlap, pointing from box b towards box a, and the overlap on each axis.</summary>
+        static Vector3 Normal((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b, out Vector3 depth)
+        {
+            depth = new Vector3(Mathf.Min(a.max.x, b.max.x) - Mathf.Max(a.min.x, b.min.x), Mathf.Min(a.max.y, b.max.y) - Mathf.Max(a.min.y, b.min.y),
+                Mathf.Min(a.max.z, b.max.z) - Mathf.Max(a.min.z, b.min.z));
+            Vector3 away = (a.min + a.max) * 0.5f - (b.min + b.max) * 0.5f;
+            if (depth.x <= depth.y && depth.x <= depth.z)
+                return new Vector3(away.x >= 0f ? 1f : -1f, 0f, 0f);
+            if (depth.y <= depth.z)
+                return new Vector3(0f, away.y >= 0f ? 1f : -1f, 0f);
+            return new Vector3(0f, 0f, away.z >= 0f ? 1f : -1f);
         }
 
         static void Tell(Collider self, string message, object arg)

@@ -1,6 +1,7 @@
 /*
  * Stand-in for Unity's Rigidbody: a velocity changed by forces and gravity and integrated each
- * fixed step. There is no collision response; contacts only send messages.
+ * fixed step. Physics pushes a body that is not kinematic out of the solid colliders that have no
+ * Rigidbody, stops its velocity into them and slows its sliding along them.
  */
 namespace UnityEngine
 {

@@ -180,8 +180,9 @@ namespace Game.Tests
             Assert.True(boss.transform.position.x > leftmost + 1f);
             Assert.True(boss.Anim.GetBool("Running"));
 
-            for (int shot = 0; shot < 5; shot++)
+            for (int shot = 0; shot < 9; shot++)
             {
+                game.Run(shot == 6 ? "frames 130" : "frames 0");
                 level.HeroLogic.SetXYZ(boss.transform.position.x - 6f, 0f, 0f);
                 Press(game, Fire, 16);
             }

@@ -56,7 +56,7 @@ namespace Game.Tests
             Assert.Contains("showing: PanelAction, PanelAmmo, PanelItems, PanelFloaters\n", screen);
             Assert.Contains("text LivesCount: 3", screen);
             Assert.Contains("hero: x 0.00, y 0.00, z 0.00, ammo 6, hat no, keys none, secrets 0/1", screen);
-            Assert.Matches("enemies alive [0-9]+: Boss1, Zombie,", screen);
+            Assert.Matches(@"enemies alive [0-9]+: Boss1 \(690.00, 0.00\), Zombie \(70.00, 0.00\),", screen);
             Assert.True(_level.PanelAmmo.Button6.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
@@ -125,13 +125,41 @@ namespace Game.Tests
             Assert.Equal(4, DrakeLife.UserState.Lives);
             Assert.Equal(50, DrakeLife.UserState.ScoresForLive);
 
-            int Meat() { return _level.EnemyMeatPlacer.GetComponentsInChildren<CreatureMeat>().Count(m => m is EnMeat || m is EnMeatBrain); }
-            Assert.Equal(5, Meat());
-            game.Run(Press(Right), "frames 40", Release(Right), "frames 110");
-            Assert.Equal(0, Meat());
+            Assert.Contains("floating score: Score100 (", killed);
+            Assert.Contains("enMeatBrain (", killed);
+
+            // The pieces fly apart and come to rest on the floor; walking over them splashes them.
+            CreatureMeat[] Meat() { return _level.EnemyMeatPlacer.GetComponentsInChildren<CreatureMeat>().Where(m => m is EnMeat || m is EnMeatBrain).ToArray(); }
+            Place(50f);
+            game.Run("frames 150");
+            Assert.Equal(5, Meat().Length);
+            Assert.All(Meat(), m => Assert.Equal(0.15f, m.transform.position.y, 2));
+            Assert.True(Meat().Max(m => m.transform.position.x) - Meat().Min(m => m.transform.position.x) > 4f);
+            game.Run(Press(Right), "frames 300", Release(Right), "frames 110");
+            Assert.Empty(Meat());
 
             game.Run(Press(Left), Release(Left), Press(Fire), "frames 2");
             Assert.Equal(1, DrakeLife.UserState.AccuracyBad);
+            Assert.Empty(Engine.Errors);
+        }
+
+        [Fact]
+        public void EachShotTakesAShellTheEmptyGunFiresNothingAndTheHeroReloadsShellByShell()
+        {
+            Fresh game = Enter();
+            game.Run("frames 2");
+            for (int shot = 0; shot < 6; shot++)
+                game.Run(Press(Fire), "frames 16");
+            Assert.Contains("ammo 0,", game.Run("show"));
+            Assert.False(_level.PanelAmmo.Button1.gameObject.activeSelf);
+
+            string empty = game.Run(Press(Fire), "show");
+            Assert.Equal(6, DrakeLife.UserState.AccuracyBad);
+            Assert.Contains("sign over the hero: empty gun", empty);
+
+            Assert.Contains("ammo 1,", game.Run("frames 46", "show"));
+            Assert.Contains("ammo 6,", game.Run("frames 90", "show"));
+            Assert.True(_level.PanelAmmo.Button6.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
 
@@ -176,7 +204,7 @@ namespace Game.Tests
             Place(40f);
             game.Run("frames 2", Press(Do), "frames 40");
             Assert.False(door.IsOpened);
-            Assert.True(_level.HeroLogic.SpriteDoorNeedKey.gameObject.activeSelf);
+            Assert.Contains("sign over the hero: need key", game.Run("show"));
 
             Place(32f);
             Assert.Contains("keys 1,", game.Run("frames 2", "show"));
@@ -237,14 +265,16 @@ namespace Game.Tests
             Assert.Equal(2, DrakeLife.UserState.Lives);
             Assert.Contains("PanelLose", game.Run("frames 60", "show"));
 
-            game.Run("call PanelLose OnDefaultReaction");
+            string restarted = game.Run("back", "show");
             FindLevel();
-            Assert.Equal(4, SceneManager.GetActiveScene().buildIndex);
-            Assert.Equal(0f, HeroAt.x);
+            Assert.Contains("scene 4", restarted);
+            Assert.Contains("text LivesCount: 2", restarted);
+            Assert.Contains("hero: x 0.00, y 0.00, z 0.00, ammo 6, hat no, keys none, secrets 0/1", restarted);
+            Assert.Contains("enemies alive 11: Boss1", restarted);
 
             DrakeLife.UserState.Lives = 1;
             Place(70f);
-            game.Run("frames 65", "back");
+            game.Run("frames 65", "call PanelLose OnDefaultReaction");
             Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
             Assert.Empty(Engine.Errors);
 

@@ -90,16 +90,13 @@ namespace Game.Tests
         public void LanguageAndSoundComeFromPlayerPrefs()
         {
             Fresh first = Fresh.Start();
-            Assert.Equal(1f, AudioListener.volume);
+            Assert.Contains("sound on (volume 1), music on", first.Run("show"));
             DrakeLife.SetLanguage(GameLanguages.Russian);
             DrakeLife.SetSound(false);
             DrakeLife.SetMusic(false);
 
-            Fresh.Start(first.SaveFolder);
-            Assert.Equal(GameLanguages.Russian, DrakeLife.Language);
-            Assert.False(DrakeLife.SoundEnabled);
-            Assert.False(DrakeLife.MusicEnabled);
-            Assert.Equal(0f, AudioListener.volume);
+            Fresh again = Fresh.Start(first.SaveFolder);
+            Assert.Contains("settings: language Russian, sound off (volume 0), music off", again.Run("show"));
         }
 
         [Fact]

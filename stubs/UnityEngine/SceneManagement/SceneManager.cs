@@ -14,6 +14,7 @@ namespace UnityEngine.SceneManagement
     {
         static readonly Dictionary<int, Action> _builders = new Dictionary<int, Action>();
         static int _active = -1;
+        static int _loads;
         static int? _pending;
 
         /// <summary>Stand-in only: the builder of the scene with this build index.</summary>
@@ -24,7 +25,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { buildIndex = _active };
+            return new Scene { buildIndex = _active, handle = _loads };
         }
 
         public static void LoadScene(int sceneBuildIndex)
@@ -48,6 +49,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject g in GameObject.Live.Where(g => g.transform.parent == null && !g._keepOnLoad).ToList())
                 Object.DestroyImmediate(g);
             _active = index;
+            _loads++;
             Engine.Build(_builders[index]);
         }
 
