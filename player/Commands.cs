@@ -161,8 +161,9 @@ namespace Player
                 p.x, p.y, p.z, ammo, hero.HasHeroHat() ? "yes" : "no", keys.Count == 0 ? "none" : string.Join(" ", keys),
                 Private(level, "_secretsCollected"), Private(level, "_secretCountOnLevel")));
             var signs = new[] { (hero.SpriteDoorNeedKey, "need key"), (hero.SpriteAmmoEmpty, "empty gun"), (hero.SpriteAmmoReload, "reloading") };
-            foreach (var (sign, meaning) in signs.Where(s => s.Item1.gameObject.activeInHierarchy))
-                _out.WriteLine("sign over the hero: " + meaning);
+            foreach (var (sign, meaning) in signs)
+                if (sign.gameObject.activeInHierarchy)
+                    _out.WriteLine("sign over the hero: " + meaning);
             var enemies = ((List<IEnemy>)Private(level, "_enemies"))
                 .Where(e => !e.IsDestoyed() && e.IsAlive()).Select(e => e.GetEnemyType() + " " + At(((Component)e).transform)).ToList();
             _out.WriteLine("enemies alive " + enemies.Count + (enemies.Count > 0 ? ": " + string.Join(", ", enemies) : ""));

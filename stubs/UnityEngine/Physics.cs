@@ -147,14 +147,15 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> Resolve(Dictionary<Collider, (Vector3 min, Vector3 max)> boxes)
         {
             var pushed = new HashSet<(Collider, Collider)>();
-            foreach (Collider c in boxes.Keys.ToList())
+            List<Collider> solid = boxes.Keys.Where(k => !k.isTrigger && k.attachedRigidbody == null).ToList();
+            foreach (Collider c in boxes.Keys.Where(k => !k.isTrigger).ToList())
             {
                 Rigidbody body = c.attachedRigidbody;
-                if (body == null || body.isKinematic || c.isTrigger)
+                if (body == null || body.isKinematic)
                     continue;
-                foreach (Collider s in boxes.Keys.ToList())
+                foreach (Collider s in solid)
                 {
-                    if (s.isTrigger || s.attachedRigidbody != null || _ignore[c.gameObject.layer, s.gameObject.layer] || !Overlap(boxes[c], boxes[s]))
+                    if (_ignore[c.gameObject.layer, s.gameObject.layer] || !Overlap(boxes[c], boxes[s]))
                         continue;
                     Vector3 normal = Normal(boxes[c], boxes[s], out Vector3 depth);
                     Vector3 push = Vector3.Scale(normal, depth);
@@ -179,9 +180,9 @@ namespace UnityEngine
 
         static Collision Contact(Collider self, Collider other, (Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
         {
+            Vector3 normal = Normal(a, b, out Vector3 depth);
             Vector3 lo = new Vector3(Mathf.Max(a.min.x, b.min.x), Mathf.Max(a.min.y, b.min.y), Mathf.Max(a.min.z, b.min.z));
-            Vector3 hi = new Vector3(Mathf.Min(a.max.x, b.max.x), Mathf.Min(a.max.y, b.max.y), Mathf.Min(a.max.z, b.max.z));
-            ContactPoint point = new ContactPoint { point = (lo + hi) * 0.5f, normal = Normal(a, b, out Vector3 depth), otherCollider = other };
+            ContactPoint point = new ContactPoint { point = lo + depth * 0.5f, normal = normal, otherCollider = other };
             return new Collision { collider = other, contacts = new[] { point } };
         }
 
