@@ -2,7 +2,8 @@
  * Stand-in for Unity's Animator: a store of bool, float and trigger parameters and of layer
  * weights, with no state machine. In place of the animation clips' events, a scene may attach an
  * event to a parameter: when that trigger is set, or that bool turns true, the named function is
- * sent to the Animator's object after the given delay, counted while the Animator is enabled. An
+ * sent to the Animator's object after the given delay, counted while the Animator is enabled. When
+ * that bool turns false, its clip is left and the events still pending from it are dropped. An
  * event on no parameter belongs to the default clip, which starts whenever the object is switched on.
  */
 using System;
@@ -64,6 +65,8 @@ namespace UnityEngine
             _bools[id] = value;
             if (value && !was)
                 Fire(id);
+            else if (!value && was)
+                _pending.RemoveAll(p => p.Event.Parameter == id);
         }
 
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }

@@ -158,7 +158,10 @@ namespace Game.Tests
             Assert.Contains("sign over the hero: empty gun", empty);
 
             Assert.Contains("ammo 1,", game.Run("frames 46", "show"));
-            Assert.Contains("ammo 6,", game.Run("frames 90", "show"));
+            string running = game.Run(Press(Right), "frames 50", "show");
+            Assert.Contains("ammo 1,", running);
+            Assert.DoesNotContain("reloading", running);
+            Assert.Contains("ammo 6,", game.Run(Release(Right), "frames 110", "show"));
             Assert.True(_level.PanelAmmo.Button6.gameObject.activeSelf);
             Assert.Empty(Engine.Errors);
         }
