@@ -147,12 +147,12 @@ namespace UnityEngine
         static HashSet<(Collider, Collider)> Resolve(Dictionary<Collider, (Vector3 min, Vector3 max)> boxes)
         {
             var pushed = new HashSet<(Collider, Collider)>();
-            List<Collider> solid = boxes.Keys.Where(k => !k.isTrigger && k.attachedRigidbody == null).ToList();
-            foreach (Collider c in boxes.Keys.Where(k => !k.isTrigger).ToList())
+            ILookup<Rigidbody, Collider> parts = boxes.Keys.ToLookup(k => k.attachedRigidbody);
+            List<Collider> solid = parts[null].Where(k => !k.isTrigger).ToList();
+            foreach (IGrouping<Rigidbody, Collider> group in parts.Where(g => g.Key != null && !g.Key.isKinematic))
+            foreach (Collider c in group.Where(k => !k.isTrigger))
             {
-                Rigidbody body = c.attachedRigidbody;
-                if (body == null || body.isKinematic)
-                    continue;
+                Rigidbody body = group.Key;
                 foreach (Collider s in solid)
                 {
                     if (_ignore[c.gameObject.layer, s.gameObject.layer] || !Overlap(boxes[c], boxes[s]))
@@ -165,7 +165,7 @@ namespace UnityEngine
                     Vector3 slide = body.velocity - normal * along;
                     float keep = slide.magnitude > 0f ? Mathf.Max(0f, 1f + Friction * into / slide.magnitude) : 0f;
                     body.velocity = normal * (along - into) + slide * keep;
-                    foreach (Collider own in boxes.Keys.Where(k => k.attachedRigidbody == body).ToList())
+                    foreach (Collider own in group)
                         boxes[own] = (boxes[own].min + push, boxes[own].max + push);
                     pushed.Add((c, s));
                 }
