@@ -124,11 +124,13 @@ public class CreatureSlug : Creature
         if (nextY > y) {
             float topY = nextY + GetHeight() + StepSize;
             float bottomY = y + GetHeight();
-            RaycastHit hitInfo;
+            RaycastHit hitInfo, rightHit;
             if (
-                Physics.Linecast(new Vector3(leftLegX, bottomY, 0), new Vector3(leftLegX, topY, 0), out hitInfo, _layerPlatformMask) ||
-                Physics.Linecast(new Vector3(rightLegX, bottomY, 0), new Vector3(rightLegX, topY, 0), out hitInfo, _layerPlatformMask) 
+                Physics.Linecast(new Vector3(leftLegX, bottomY, 0), new Vector3(leftLegX, topY, 0), out hitInfo, _layerPlatformMask) |
+                Physics.Linecast(new Vector3(rightLegX, bottomY, 0), new Vector3(rightLegX, topY, 0), out rightHit, _layerPlatformMask) 
             ) {
+                // Both legs cast from the same height, so the nearer hit is the one that stops it.
+                if (hitInfo.collider == null || rightHit.collider != null && rightHit.distance < hitInfo.distance) hitInfo = rightHit;
                 nextY = bottomY - StepSize - GetHeight() + hitInfo.distance;
                 // The result is never below the starting y, so a ceiling already touching cannot
                 // push the creature down.
@@ -139,11 +141,12 @@ public class CreatureSlug : Creature
         } else if (nextY < y) {
             float topY = y - GetHeight();
             float bottomY = nextY - GetHeight() - StepSize;
-            RaycastHit hitInfo;
+            RaycastHit hitInfo, rightHit;
             if (
-                Physics.Linecast(new Vector3(leftLegX, topY, 0), new Vector3(leftLegX, bottomY, 0), out hitInfo, _layerPlatformMask) ||
-                Physics.Linecast(new Vector3(rightLegX, topY, 0), new Vector3(rightLegX, bottomY, 0), out hitInfo, _layerPlatformMask)
+                Physics.Linecast(new Vector3(leftLegX, topY, 0), new Vector3(leftLegX, bottomY, 0), out hitInfo, _layerPlatformMask) |
+                Physics.Linecast(new Vector3(rightLegX, topY, 0), new Vector3(rightLegX, bottomY, 0), out rightHit, _layerPlatformMask)
             ) {
+                if (hitInfo.collider == null || rightHit.collider != null && rightHit.distance < hitInfo.distance) hitInfo = rightHit;
                 nextY = topY + StepSize + GetHeight() - hitInfo.distance;
                 nextY = nextY > y ? y : nextY;
                 _frameCollided = true;

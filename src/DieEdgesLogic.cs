@@ -38,6 +38,7 @@ public class DieEdgesLogic : MonoBehaviour
     public void Show() {
         _timeBlink = 0f;
         _speed = SpeedAlpha;
+        _alphaDir = 1;
         // The object is activated before the coroutine starts, since Unity cannot start a
         // coroutine on an inactive object.
         gameObject.SetActive(true);

@@ -178,6 +178,8 @@ public class EnemySceleton : CreatureMan, IEnemy
         this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(40, Vector3.back) * pos, 1f);
         this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(-40, Vector3.back) * pos, 1f);
 
+        TalkToHeartDropperOnDie();
+
         Destroy(this.gameObject);
     }
 

@@ -46,9 +46,9 @@ public static class LevelBalance
         switch (levelIndex)
         {
             case 0:
-                // TimeSpan.Minutes is the minutes component (0 to 59), so 4 min 59 s reads as 4
-                // and earns 3000. Every other level index gets 0.
-                score = playedTime.Minutes < 5 ? 3000 : 0;
+                // The whole played time counts, so 4 min 59 s earns 3000 and 61 minutes earn
+                // nothing. Every other level index gets 0.
+                score = playedTime.TotalMinutes < 5 ? 3000 : 0;
                 break;
         }
 

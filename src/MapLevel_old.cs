@@ -92,7 +92,7 @@ public class MapLevel_old
         var bY = (int)Math.Floor(colObj.transform.localPosition.y);
         bY *= 2;
 
-        var yt = (int)Math.Truncate(colObj.transform.localPosition.y);
+        var yt = (int)Math.Floor(colObj.transform.localPosition.y);
         if (colObj.transform.localPosition.y - yt >= 0.5f)
             bY++;
 
@@ -131,7 +131,7 @@ public class MapLevel_old
         wx += 0.5f;
         wy -= 0.25f; // минус для того, чтобы дно коллайдера было на том же месте, что и верх платформы
 
-        var yt = Math.Truncate(wy);
+        var yt = Math.Floor(wy);
         var x = (int)Math.Floor(wx + _colliderMap05OffsetX);
 
         var y = (int)Math.Ceiling(wy);

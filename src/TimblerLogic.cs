@@ -29,7 +29,8 @@ public class TimblerLogic : MonoBehaviour
     int _routeNextIndex;
     float _routePauseTime;
     /// <summary>
-    /// Arrival tolerance in local units: a leg ends once the distance drops to this value or below.
+    /// Arrival tolerance in local units: a leg ends once the distance drops to this value or below,
+    /// or to half a step when that is larger, so a fast point that overshoots still arrives.
     /// </summary>
     float _routeMinimalDistance = 0.03f;
     /// <summary>
@@ -127,7 +128,7 @@ public class TimblerLogic : MonoBehaviour
 
         float distance = VectorHelpers.Vector3DistanceWithoutZ(currentPos, _routeCurrent.Position);
 
-        if (distance <= _routeMinimalDistance)
+        if (distance <= Mathf.Max(_routeMinimalDistance, Speed * Time.deltaTime / 2f))
         {
             // Snapping removes the leftover gap, so the next leg starts from the exact waypoint.
             transform.localPosition = _routeCurrent.Position;

@@ -36,11 +36,11 @@ public class TimblerMovable1Logic : TimblerParent
         }
 
         // Adds (dx+dy)·sign·120 degrees; for example, a 0.02 step in x with sign 1 turns the wheel
-        // 2.4°. The local rotation is then set from this accumulated angle alone, about the x
-        // axis.
+        // 2.4°. The local rotation is then the placed rotation turned by this accumulated angle
+        // about the x axis.
         _cogwheelRotStep += (posDif.x + posDif.y) * moveDir * CogwheelSpeedRate;
 
-        Cogwheel.transform.localRotation = Quaternion.AngleAxis(_cogwheelRotStep, Vector3.right);
+        Cogwheel.transform.localRotation = _cogwheelRot * Quaternion.AngleAxis(_cogwheelRotStep, Vector3.right);
     }
 
     public override void OnMoveStop()

@@ -97,6 +97,7 @@ public class WeaponHeroLogic : MonoBehaviour
 
     void OnFall()
     {
+        if (_falling) { return; }
         _falling = true;
         _movable = false;
         OnFallAnimation();

@@ -135,8 +135,13 @@ namespace Game.Tests
         public void SlugCrawlsUpToItsCeilingAndJumpsDownAtTheHero()
         {
             EnemySlug slug = Nearest<EnemySlug>(340f);
+            // A lower piece of ceiling over its right leg only: the nearer ceiling stops it.
+            GameObject low = new GameObject("LowCeiling") { layer = LevelDatas.Layers.Colliders };
+            low.transform.position = new Vector3(340.6f, 3.2f, 0f);
+            low.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.5f, 4f);
             _hero.SetXYZ(330f, 0f, 0f);
-            Assert.True(Until(40, () => slug.transform.position.y > 2.9f));
+            Assert.True(Until(40, () => slug.transform.position.y > 2.8f));
+            Assert.False(Until(5, () => slug.transform.position.y > 2.88f));
 
             // The hero keeps 45 degrees below it, as it wants him; whichever way it crawls or
             // jumps, it comes down onto him.

@@ -105,6 +105,12 @@ namespace Game.Tests
             Assert.False(hero.Anim.GetBool("Timbling"));
             Assert.Equal(0f, hero.transform.position.y, 2);
             Assert.True(hero.transform.position.x >= x);
+
+            // A fast hook whose step overshoots the end of its leg still arrives, pauses and comes back.
+            TimblerLogic hook = Content<TimblerLogic>("Timbler");
+            hook.Speed = 6f;
+            game.Run("frames 400");
+            Assert.Equal(470f, hook.transform.position.x, 2);
             Assert.Empty(Engine.Errors);
         }
 

@@ -79,6 +79,7 @@ namespace Game.Tests
             map.AddCollider10(At(0f, 0f));
             map.AddCollider10(At(3f, 2f));
             map.AddCollider05(At(6f, 1.5f));
+            map.AddCollider05(At(8f, -0.5f));
             map.CalculatePlatformColliders10();
             map.CalculatePlatformColliders05();
 
@@ -86,6 +87,7 @@ namespace Game.Tests
             Assert.True(map.IsPositionByCollider(3.2f, 2.3f));
             Assert.True(map.IsPositionByCollider(6f, 1.5f));
             Assert.True(map.IsPositionByCollider(6.3f, 1.6f));
+            Assert.True(map.IsPositionByCollider(8f, -0.5f));
             Assert.False(map.IsPositionByCollider(1f, 0f));
             Assert.False(map.IsPositionByCollider(3f, 1f));
             Assert.False(map.IsPositionByCollider(6f, 1f));
