@@ -28,8 +28,7 @@ public class CreatureSlugRoute {
         CreatureSlugRouteDir not3 = CreatureSlugRouteDir.Idle;
         // The previous direction is always excluded; with no previous route the Idle marker means
         // no exclusion.
-        CreatureSlugRouteDir not4 = (CreatureSlugRouteDir) (lastRoute == null ? CreatureSlugRouteDir.Idle : lastRoute.Dir);
-        not1 = not4;
+        not1 = lastRoute == null ? CreatureSlugRouteDir.Idle : lastRoute.Dir;
         // After stopping at a ceiling the upward jumps are excluded, after a floor the downward
         // ones.
         if (lastVertPos == CreatureSlugFrameStops.Up) {

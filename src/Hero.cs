@@ -204,7 +204,7 @@ public class Hero : CreatureHero, IPlayerControledObject
 
     void ShieldHatShow(bool withAnim = true)
     {
-        HatObject.gameObject.SetActive(true);
+        HatObject.SetActive(true);
         if (!withAnim)
         {
             return;
@@ -214,7 +214,7 @@ public class Hero : CreatureHero, IPlayerControledObject
 
     void ShieldHatHide(bool withAnim = true)
     {
-        HatObject.gameObject.SetActive(false);
+        HatObject.SetActive(false);
         if (!withAnim)
         {
             return;
@@ -310,14 +310,14 @@ public class Hero : CreatureHero, IPlayerControledObject
 
     public void ShotgunTakeInHandDo()
     {
-        ShotgunInHandObject.gameObject.SetActive(true);
-        ShotgunInBackObject.gameObject.SetActive(false);
+        ShotgunInHandObject.SetActive(true);
+        ShotgunInBackObject.SetActive(false);
     }
 
     public void ShotgunHideInBackDo()
     {
-        ShotgunInHandObject.gameObject.SetActive(false);
-        ShotgunInBackObject.gameObject.SetActive(true);
+        ShotgunInHandObject.SetActive(false);
+        ShotgunInBackObject.SetActive(true);
     }
 
     public DoorLogic GetCurrentDoor()
@@ -327,7 +327,7 @@ public class Hero : CreatureHero, IPlayerControledObject
 
     void OnTriggerEnter(Collider colliderEnter)
     {
-        if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.EnemyMeat)
+        if (colliderEnter.gameObject.layer == LevelDatas.Layers.EnemyMeat)
         {
             CreatureMeat meat = colliderEnter.gameObject.GetComponent<CreatureMeat>();
             if (meat != null)
@@ -335,7 +335,7 @@ public class Hero : CreatureHero, IPlayerControledObject
                 meat.SplashByStep();
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Items)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Items)
         {
             ItemLogic item = colliderEnter.gameObject.GetComponent<ItemLogic>();
             if (item != null && item.IsCollectable())
@@ -348,7 +348,7 @@ public class Hero : CreatureHero, IPlayerControledObject
                 }
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Enemy || colliderEnter.gameObject.layer == (int)LevelDatas.Layers.EnemyWithCollider)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Enemy || colliderEnter.gameObject.layer == LevelDatas.Layers.EnemyWithCollider)
         {
             if (_inDoorMoving || _timeToAlive > 0)
             {
@@ -374,11 +374,11 @@ public class Hero : CreatureHero, IPlayerControledObject
                 }
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Door)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Door)
         {
             _currentDoor = colliderEnter.gameObject.GetComponent<DoorLogic>();
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.HeroTriggers)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.HeroTriggers)
         {
             HeroTriggers trigger = colliderEnter.gameObject.GetComponent<HeroTriggers>();
             if (trigger != null)
@@ -386,7 +386,7 @@ public class Hero : CreatureHero, IPlayerControledObject
                 trigger.HeroTouch();
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.WeaponsEnemy)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.WeaponsEnemy)
         {
             if (_inDoorMoving || _timeToAlive > 0)
             {
@@ -414,12 +414,12 @@ public class Hero : CreatureHero, IPlayerControledObject
                 enemy.OnHero();
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.ThrowingItems)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.ThrowingItems)
         {
             var thro = colliderEnter.gameObject.GetComponent<ThrowingItemLogic>();
             _currentThrowingItem = thro;
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Machines)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Machines)
         {
             var machine = colliderEnter.gameObject.GetComponent<MachineLogic>();
             _currentMachine = machine;
@@ -428,11 +428,11 @@ public class Hero : CreatureHero, IPlayerControledObject
 
     void OnTriggerExit(Collider colliderEnter)
     {
-        if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Door)
+        if (colliderEnter.gameObject.layer == LevelDatas.Layers.Door)
         {
             _currentDoor = null;
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.HeroTriggers)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.HeroTriggers)
         {
             HeroTriggers trigger = colliderEnter.gameObject.GetComponent<HeroTriggers>();
             if (trigger != null)
@@ -440,11 +440,11 @@ public class Hero : CreatureHero, IPlayerControledObject
                 trigger.HeroOut();
             }
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.ThrowingItems)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.ThrowingItems)
         {
             _currentThrowingItem = null;
         }
-        else if (colliderEnter.gameObject.layer == (int)LevelDatas.Layers.Machines)
+        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Machines)
         {
             _currentMachine = null;
         }
@@ -856,7 +856,7 @@ public class Hero : CreatureHero, IPlayerControledObject
             return;
         }
 
-        _isHorDirectionChanged = _isLookToLeft ? true : false;
+        _isHorDirectionChanged = _isLookToLeft;
         _isLookToLeft = false;
         SetLookDir(HeroLookVert.IDLE);
 
@@ -891,7 +891,7 @@ public class Hero : CreatureHero, IPlayerControledObject
             return;
         }
 
-        _isHorDirectionChanged = _isLookToLeft ? false : true;
+        _isHorDirectionChanged = !_isLookToLeft;
         _isLookToLeft = true;
         SetLookDir(HeroLookVert.IDLE);
 

@@ -596,7 +596,7 @@ public class LevelController : MonoBehaviour
 
         tempEn.transform.localRotation = Quaternion.Euler(0f, 0f, rot);
 
-        Destroy(tempEn.gameObject, 1f);
+        Destroy(tempEn, 1f);
     }
 
     private void EffectHeroBulletBounceParticles(Vector3 collidePos, Vector2 directionNormal)
@@ -614,7 +614,7 @@ public class LevelController : MonoBehaviour
 
         tempEn.transform.localRotation = Quaternion.Euler(0f, 0f, rot);
 
-        Destroy(tempEn.gameObject, 1f);
+        Destroy(tempEn, 1f);
     }
 
     public void EffectBloodTear(Vector3 pos, float distY, bool withSplash)
@@ -653,7 +653,7 @@ public class LevelController : MonoBehaviour
 
     public void EffectGhostBubble(Color color, Vector2 pos, Vector2 dir, float speed = 1f, float scale = 1f)
     {
-        GameObject tempEn = (GameObject)Instantiate(_effectGhostBubblePref, Vector3.zero, Quaternion.AngleAxis(180f, new Vector3(0, 1f, 0)));
+        GameObject tempEn = Instantiate(_effectGhostBubblePref, Vector3.zero, Quaternion.AngleAxis(180f, new Vector3(0, 1f, 0)));
         tempEn.transform.SetParent(EnemiesPlacer.transform);
         tempEn.transform.localPosition = pos;
         tempEn.transform.localScale = new Vector3(15f, 15f, 15f) * scale;
@@ -669,7 +669,7 @@ public class LevelController : MonoBehaviour
         tempEn.transform.localPosition = pos;
         tempEn.transform.localScale = Vector3.one;
 
-        Destroy(tempEn.gameObject, 12f);
+        Destroy(tempEn, 12f);
     }
 
     public void EffectDustDirty(Vector3 pos)
@@ -679,7 +679,7 @@ public class LevelController : MonoBehaviour
         tempEn.transform.localPosition = pos;
         tempEn.transform.localScale = Vector3.one;
 
-        Destroy(tempEn.gameObject, 3f);
+        Destroy(tempEn, 3f);
     }
 
     public void GenerateScores(bool isLive, ScoreTypes scoreType, Vector3 pos)

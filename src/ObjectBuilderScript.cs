@@ -65,98 +65,98 @@ public class ObjectBuilderScript : MonoBehaviour {
 
     public void LobDirectHorizontal()
     {
-        var pref = (GameObject)Instantiate(SpriteLobDirectPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
+        var pref = Instantiate(SpriteLobDirectPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobDirectVertical()
     {
-        var pref = (GameObject)Instantiate(SpriteLobDirectPref, Vector3.zero, Quaternion.AngleAxis(-90, new Vector3(1f, 0f, 0f)));
+        var pref = Instantiate(SpriteLobDirectPref, Vector3.zero, Quaternion.AngleAxis(-90, new Vector3(1f, 0f, 0f)));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobRightDown()
     {
-        var pref = (GameObject)Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
+        var pref = Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobUpRight()
     {
-        var pref = (GameObject)Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
+        var pref = Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobUpLeft()
     {
-        var pref = (GameObject)Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.AngleAxis(-90, new Vector3(1f, 0f, 0f)));
+        var pref = Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.AngleAxis(-90, new Vector3(1f, 0f, 0f)));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobLeftDown()
     {
-        var pref = (GameObject)Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
+        var pref = Instantiate(SpriteLobTurnPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobCrossUp()
     {
-        var pref = (GameObject)Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
+        var pref = Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobCrossRight()
     {
-        var pref = (GameObject)Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
+        var pref = Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobCrossDown()
     {
-        var pref = (GameObject)Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
+        var pref = Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobCrossLeft()
     {
-        var pref = (GameObject)Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 0f, 0f));
+        var pref = Instantiate(SpriteLobCrossPref, Vector3.zero, Quaternion.Euler(-90f, 0f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobStopUp()
     {
-        var pref = (GameObject)Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
+        var pref = Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, -90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobStopRight()
     {
-        var pref = (GameObject)Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 0f, 0f));
+        var pref = Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 0f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobStopDown()
     {
-        var pref = (GameObject)Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
+        var pref = Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 90f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
 
     public void LobStopLeft()
     {
-        var pref = (GameObject)Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
+        var pref = Instantiate(SpriteLobStopPref, Vector3.zero, Quaternion.Euler(-90f, 180f, 0f));
         pref.transform.SetParent(PlacerCurrent.transform);
         pref.transform.localPosition = new Vector3(Position.x, 0, Position.y);
     }
