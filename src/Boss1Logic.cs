@@ -502,8 +502,7 @@ public class Boss1Logic : BossBaseLogic
             return;
         }
 
-        var controlPoints = route;
-        var pointList = Intepolator.NewCatmullRom(controlPoints.ToArray(), _routeInterpolateSlices, true);
+        var pointList = Intepolator.NewCatmullRom(route.ToArray(), _routeInterpolateSlices, true);
 
         route.Clear();
         foreach (Vector3 point in pointList)

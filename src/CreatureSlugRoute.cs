@@ -52,22 +52,19 @@ public class CreatureSlugRoute {
         bool not1Missing = not1 == CreatureSlugRouteDir.Idle;
         int dir = MathHelpers.Random(not1Missing ? 1 : 0, 6);
         if (not1 != default(CreatureSlugRouteDir)) {
-            int nd = (int) not1;
             // A drawn excluded value moves up by one, or, when that would exceed 6, is redrawn
             // with an upper bound of 2.
-            if (dir == nd) {
+            if (dir == (int) not1) {
                 dir = dir + 1 > 6 ? MathHelpers.Random(not1Missing ? 1 : 0, 2) : dir + 1;
             }
         }
         if (not2 != default(CreatureSlugRouteDir)) {
-            int nd = (int) not2;
-            if (dir == nd) {
+            if (dir == (int) not2) {
                 dir = dir + 1 > 6 ? MathHelpers.Random(not1Missing ? 1 : 0, 2) : dir + 1;
             }
         }
         if (not3 != default(CreatureSlugRouteDir)) {
-            int nd = (int) not3;
-            if (dir == nd) {
+            if (dir == (int) not3) {
                 dir = dir + 1 > 6 ? MathHelpers.Random(not1Missing ? 1 : 0, 2) : dir + 1;
             }
         }

@@ -160,9 +160,7 @@ public class DrakeAchieveLogic
 
 	public static DrakeAchieveLogic DefaultAchieve()
 	{
-		DrakeAchieveLogic instance = new DrakeAchieveLogic();
-		
-		return instance;
+		return new DrakeAchieveLogic();
 	}
 	
 	public void Load(Action<bool> onCallback)

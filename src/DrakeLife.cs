@@ -240,13 +240,11 @@ public static class DrakeLife
         SoundEnabled = true;
         // Missing keys default to 1, so sound and music start enabled; any stored value other than
         // 1 counts as off.
-        int ss = PlayerPrefs.GetInt("Snd", 1);
-        SoundEnabled = (ss == 1);
+        SoundEnabled = (PlayerPrefs.GetInt("Snd", 1) == 1);
         SetAudioSound();
 
         MusicEnabled = true;
-        int mm = PlayerPrefs.GetInt("Msc", 1);
-        MusicEnabled = (mm == 1);
+        MusicEnabled = (PlayerPrefs.GetInt("Msc", 1) == 1);
         SetMusicSound();
     }
 

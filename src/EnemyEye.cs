@@ -444,7 +444,6 @@ public class EnemyEye : CreatureFly, IEnemy
 
 	void RouteByDie()
 	{
-		Quaternion quat = RotationDecorTransform.rotation;
 		RotationDecorTransform.Rotate(new Vector3(1, 0, 0), 340 * Time.deltaTime * _dieRotationDir);
 	}
 

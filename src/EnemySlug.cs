@@ -252,8 +252,7 @@ public class EnemySlug : CreatureSlug, IEnemy
         {
             if (this._currentRoute.Dir == CreatureSlugRouteDir.Right || this._currentRoute.Dir == CreatureSlugRouteDir.Left)
             {
-                Vector3 sourcePos = transform.position;
-                Vector3 startPos = sourcePos;
+                Vector3 startPos = transform.position;
 
                 startPos.x += this.GetWidth() * (this._currentRoute.Dir == CreatureSlugRouteDir.Right ? 1 : -1);
 

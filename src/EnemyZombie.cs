@@ -389,8 +389,7 @@ public class EnemyZombie : CreatureMan, IEnemy
 
         var myPoint = gameObject.transform.position;
         myPoint.y += GetHeight() / 2f;
-        var object2 = _hero.transform;
-        var enemyPoint = object2.position;
+        var enemyPoint = _hero.transform.position;
         if (VectorHelpers.Vector3DistanceWithoutZ(myPoint, enemyPoint) <= _pursuitDistance)
         {
             var yDif = myPoint.y - enemyPoint.y;

@@ -44,9 +44,8 @@ public class GhostBubble : MonoBehaviour
 		// A random offset of up to 0.1 units is applied at 40 percent and written back, so it
 		// builds up into a random walk; z is kept.
 		Vector3 r = Random.insideUnitSphere*0.1f;
-		Vector3 np = currPos;
-		Vector3 tp = Vector3.Slerp(np, np+r, 0.4f);
-		tp.z = np.z;
+		Vector3 tp = Vector3.Slerp(currPos, currPos+r, 0.4f);
+		tp.z = currPos.z;
 		transform.position = tp;
 
 		Vector3 currScale = transform.localScale;

@@ -4,7 +4,6 @@ public class HeartsBeatLogic : MonoBehaviour
 {
     public void DisableBeats()
     {
-        var gameObjRendCentrs = this.gameObject.GetComponent<Renderer>();
-        gameObjRendCentrs.material.SetFloat("_DisableBeat", 1f);
+        this.gameObject.GetComponent<Renderer>().material.SetFloat("_DisableBeat", 1f);
     }
 }

@@ -57,8 +57,7 @@ public class HeartsMotherLogic : MonoBehaviour
 
     public Vector3 PositionForScore()
     {
-        var postion = gameObject.transform.position;
-        return postion;
+        return gameObject.transform.position;
     }
 
     void InitBunch()

@@ -416,13 +416,11 @@ public class Hero : CreatureHero, IPlayerControledObject
         }
         else if (colliderEnter.gameObject.layer == LevelDatas.Layers.ThrowingItems)
         {
-            var thro = colliderEnter.gameObject.GetComponent<ThrowingItemLogic>();
-            _currentThrowingItem = thro;
+            _currentThrowingItem = colliderEnter.gameObject.GetComponent<ThrowingItemLogic>();
         }
         else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Machines)
         {
-            var machine = colliderEnter.gameObject.GetComponent<MachineLogic>();
-            _currentMachine = machine;
+            _currentMachine = colliderEnter.gameObject.GetComponent<MachineLogic>();
         }
     }
 

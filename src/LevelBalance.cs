@@ -29,8 +29,7 @@ public static class LevelBalance
     {
         // 1000 per secret plus 5000 once all are found; for example, 3 of 4 gives 3000 and 4 of 4
         // gives 9000. A secret count of 0 yields 5000 even with nothing collected.
-        int score = 0;
-        score = secretsCollected* 1000;
+        int score = secretsCollected* 1000;
 
         if (secretsCollected >= secretCountOnLevel)
             score += 5000;

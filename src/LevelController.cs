@@ -1267,9 +1267,7 @@ public class LevelController : MonoBehaviour
 
     public bool HasHeroKey(int keyIndex)
     {
-        bool has = _heroKeys.Contains(keyIndex);
-
-        return has;
+        return _heroKeys.Contains(keyIndex);
     }
 
     public void HeroDoorMovedInExit(DoorLogic doorExit)

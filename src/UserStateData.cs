@@ -45,9 +45,7 @@ public class UserStateData : FileManagedClass
 
     public static UserStateData DefaultUser()
     {
-        var instance = new UserStateData();
-        
-        return instance;
+        return new UserStateData();
     }
 
     /// <summary>
