@@ -319,7 +319,7 @@ public class EnemyZombie : CreatureMan, IEnemy
             checkPos1.x += x * GetWidth() / 2f;
             checkPos1.y += GetHeight() / 2f;
             var checkPos2 = checkPos1;
-            checkPos2.y -= (GetHeight() / 2f) + _fixadeUpdateDelayTotal;
+            checkPos2.y -= (GetHeight() / 2f) + 0.3f;
             RaycastHit hit;
             if (!Physics.Linecast(checkPos1, checkPos2, out hit, _layerPlatformMask))
             {

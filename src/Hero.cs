@@ -625,16 +625,16 @@ public class Hero : CreatureHero, IPlayerControledObject
         var heroPos = gameObject.transform.position;
         Debug.DrawLine(heroPos, heroPos + new Vector3(0, _distanceByEnemy, 0), Color.red);
         Debug.DrawLine(heroPos + new Vector3(0, _distanceByEnemy, 0) + new Vector3(-0.5f, 0, 0), heroPos + new Vector3(0, _distanceByEnemy, 0) + new Vector3(0.5f, 0, 0), Color.red);
-        Debug.DrawLine(heroPos, heroPos + new Vector3(0, -16, 0), Color.red);
-        Debug.DrawLine(heroPos + new Vector3(0, -16, 0) + new Vector3(-0.5f, 0, 0), heroPos + new Vector3(0, -16, 0) + new Vector3(0.5f, 0, 0), Color.red);
-        Debug.DrawLine(heroPos, heroPos + new Vector3(-16, 0, 0), Color.red);
-        Debug.DrawLine(heroPos + new Vector3(-16, 0, 0) + new Vector3(0, -0.5f, 0), heroPos + new Vector3(-16, 0, 0) + new Vector3(0, 0.5f, 0), Color.red);
+        Debug.DrawLine(heroPos, heroPos + new Vector3(0, -_distanceByEnemy, 0), Color.red);
+        Debug.DrawLine(heroPos + new Vector3(0, -_distanceByEnemy, 0) + new Vector3(-0.5f, 0, 0), heroPos + new Vector3(0, -_distanceByEnemy, 0) + new Vector3(0.5f, 0, 0), Color.red);
+        Debug.DrawLine(heroPos, heroPos + new Vector3(-_distanceByEnemy, 0, 0), Color.red);
+        Debug.DrawLine(heroPos + new Vector3(-_distanceByEnemy, 0, 0) + new Vector3(0, -0.5f, 0), heroPos + new Vector3(-_distanceByEnemy, 0, 0) + new Vector3(0, 0.5f, 0), Color.red);
         Debug.DrawLine(heroPos, heroPos + new Vector3(_distanceByEnemy, 0, 0), Color.red);
         Debug.DrawLine(heroPos + new Vector3(_distanceByEnemy, 0, 0) + new Vector3(0, -0.5f, 0), heroPos + new Vector3(_distanceByEnemy, 0, 0) + new Vector3(0, 0.5f, 0), Color.red);
 
         Debug.DrawLine(heroPos, heroPos + new Vector3(0, _distanceByEnemyLong, 0), Color.yellow);
-        Debug.DrawLine(heroPos, heroPos + new Vector3(0, -22, 0), Color.yellow);
-        Debug.DrawLine(heroPos, heroPos + new Vector3(-22, 0, 0), Color.yellow);
+        Debug.DrawLine(heroPos, heroPos + new Vector3(0, -_distanceByEnemyLong, 0), Color.yellow);
+        Debug.DrawLine(heroPos, heroPos + new Vector3(-_distanceByEnemyLong, 0, 0), Color.yellow);
         Debug.DrawLine(heroPos, heroPos + new Vector3(_distanceByEnemyLong, 0, 0), Color.yellow);
     }
 

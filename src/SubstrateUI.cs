@@ -39,7 +39,7 @@ public class SubstrateUI : MonoBehaviour
 
     public void Show()
     {
-        _currAlpha = 0f;
+        _currAlpha = _alphaMin;
         UpdateAlpha();
         this.gameObject.SetActive(true);
 
