@@ -48,17 +48,17 @@ public abstract class AchieveModel : IAchieveModel
 	protected void LoadFromSaveData (List<FileManagerData> datas)
 	{
 		int i = 0;
-		int ver = (int)datas[i++].DataValue;
+		int randomFiller1 = (int)datas[i++].DataValue;
 
 		Killer = (bool)datas[i++].DataValue;
 		GoggleEyed = (bool)datas[i++].DataValue;
 		CrossEyed = (bool)datas[i++].DataValue;
-		int gg = (int)datas[i++].DataValue;
+		int randomFiller2 = (int)datas[i++].DataValue;
 		HaterOfBones = (bool)datas[i++].DataValue;
 		PryingVandal = (bool)datas[i++].DataValue;
 		Bustler = (bool)datas[i++].DataValue;
  
-		int gg2 = (int)datas[i++].DataValue;
+		int randomFiller3 = (int)datas[i++].DataValue;
 	}
 
 	/// <summary>

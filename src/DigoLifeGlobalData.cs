@@ -37,7 +37,7 @@ public class DigoLifeGlobalData : FileManagedClass
         int i = 0;
         FileVersionLoaded = (int)datas[i++].DataValue;
 
-        float gg3 = (float)datas[i++].DataValue;
-        float gg5 = (float)datas[i++].DataValue;
+        float randomFiller1 = (float)datas[i++].DataValue;
+        float randomFiller2 = (float)datas[i++].DataValue;
     }
 }

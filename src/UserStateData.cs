@@ -111,7 +111,7 @@ public class UserStateData : FileManagedClass
     {
         List<FileManagerData> datas = new List<FileManagerData>();
         
-        // The first entry is a random number; LoadFromSaveData reads it into ver and drops it.
+        // The first entry is a random number; LoadFromSaveData reads it into a local and drops it.
         datas.Add(new FileManagerData(FileManagerTypes.Int32,   MathHelpers.GetRandomNumber(10,  98)));
         
         datas.Add(new FileManagerData(FileManagerTypes.Int32,   Lives));
@@ -150,30 +150,30 @@ public class UserStateData : FileManagedClass
     public override void LoadFromSaveData(List<FileManagerData> datas)
     {
         int i = 0;
-        int ver = (int)datas[i++].DataValue;
+        int randomFiller1 = (int)datas[i++].DataValue;
         
         Lives = (int)datas[i++].DataValue;
         Scores = (int)datas[i++].DataValue;
         // Filler values are read into locals only to move the index forward.
-        float gg2 = (float)datas[i++].DataValue;
+        float randomFiller2 = (float)datas[i++].DataValue;
         ScoresForLive = (int)datas[i++].DataValue;
         CurrentLevelIndex = (int)datas[i++].DataValue;
 
-        int gg44 = (int)datas[i++].DataValue;
-        int gg444 = (int)datas[i++].DataValue;
+        int randomFiller3 = (int)datas[i++].DataValue;
+        int randomFiller4 = (int)datas[i++].DataValue;
 
         AccuracyTotalFires = (int)datas[i++].DataValue;
         AccuracySuccess = (int)datas[i++].DataValue;
         AccuracyBad = (int)datas[i++].DataValue;
 
-        float gg = (float)datas[i++].DataValue;
+        float randomFiller5 = (float)datas[i++].DataValue;
 
         HasHat = (bool)datas[i++].DataValue;
-        int gg55 = (int)datas[i++].DataValue;
+        int randomFiller6 = (int)datas[i++].DataValue;
         SecretCollected = (int)datas[i++].DataValue;
         SecretCanCollectSoFar = (int)datas[i++].DataValue;
-        int gg77 = (int)datas[i++].DataValue;
-        int gg88 = (int)datas[i++].DataValue;
+        int randomFiller7 = (int)datas[i++].DataValue;
+        int randomFiller8 = (int)datas[i++].DataValue;
         EnemyTotalDied = (int)datas[i++].DataValue;
 
         InLevel = (bool)datas[i++].DataValue;
