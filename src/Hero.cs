@@ -98,7 +98,7 @@ public class Hero : CreatureHero, IPlayerControledObject
     float _targetOffsetY = 0f;
     bool _inThrowing;
     int _throwedObjectId;
-    WeaponHeroLogic _currentWeaponPref;
+    WeaponHeroLogic _currentWeapon;
     bool _inClimbToMachine;
 
     float _fireEmptyPauseTime = 0f;
@@ -113,8 +113,8 @@ public class Hero : CreatureHero, IPlayerControledObject
     System.Action<DoorLogic> _heroMoveDoorCallbackFn = null;
     DoorLogic _heroMoveDoorNextDoor = null;
 
-    float _heroDoorPosCheckByX = 0f;
-    float _heroDoorPosHeroCheckByX = 0f;
+    float _heroDoorPosTargetX = 0f;
+    float _heroDoorPosStartX = 0f;
     float _heroDoorPosTimerX = 0f;
 
     float _targetOffsetSpeedX = 3.6f;
@@ -146,9 +146,9 @@ public class Hero : CreatureHero, IPlayerControledObject
 
         var colliderWidth = 0.9f;
         var colliderHeigth = 1.28f;
-        var jumpImpulse = 8f;
-        var jumpGravity = 10f;
-        var jumpJumpMaxFallingTime = 3f;
+        var weight = 8f;
+        var jumpSpeed = 10f;
+        var climbSpeed = 3f;
 
         _ammoCount = AmmoTotalMax;
         InitCreatureHero(
@@ -156,9 +156,9 @@ public class Hero : CreatureHero, IPlayerControledObject
             base.gameObject.transform.localPosition.y,
             colliderWidth,
             colliderHeigth,
-            jumpImpulse,
-            jumpGravity,
-            jumpJumpMaxFallingTime
+            weight,
+            jumpSpeed,
+            climbSpeed
         );
 
         _vertLookAt = HeroLookVert.IDLE;
@@ -393,8 +393,8 @@ public class Hero : CreatureHero, IPlayerControledObject
                 return;
             }
 
-            IWeapon enemy = colliderEnter.gameObject.GetComponent<IWeapon>();
-            if (enemy == null)
+            IWeapon weapon = colliderEnter.gameObject.GetComponent<IWeapon>();
+            if (weapon == null)
             {
                 if (!_heroCanBoomable)
                 {
@@ -403,15 +403,15 @@ public class Hero : CreatureHero, IPlayerControledObject
 
                 OnBad(EnemyTypes.JustWeapon, colliderEnter.gameObject.transform.position);
             }
-            else if (enemy.IsAttack())
+            else if (weapon.IsAttack())
             {
                 if (!_heroCanBoomable)
                 {
                     return;
                 }
 
-                OnBad(enemy.GetEnemyType(), enemy.GetPosition());
-                enemy.OnHero();
+                OnBad(weapon.GetEnemyType(), weapon.GetPosition());
+                weapon.OnHero();
             }
         }
         else if (colliderEnter.gameObject.layer == LevelDatas.Layers.ThrowingItems)
@@ -424,25 +424,25 @@ public class Hero : CreatureHero, IPlayerControledObject
         }
     }
 
-    void OnTriggerExit(Collider colliderEnter)
+    void OnTriggerExit(Collider colliderExit)
     {
-        if (colliderEnter.gameObject.layer == LevelDatas.Layers.Door)
+        if (colliderExit.gameObject.layer == LevelDatas.Layers.Door)
         {
             _currentDoor = null;
         }
-        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.HeroTriggers)
+        else if (colliderExit.gameObject.layer == LevelDatas.Layers.HeroTriggers)
         {
-            HeroTriggers trigger = colliderEnter.gameObject.GetComponent<HeroTriggers>();
+            HeroTriggers trigger = colliderExit.gameObject.GetComponent<HeroTriggers>();
             if (trigger != null)
             {
                 trigger.HeroOut();
             }
         }
-        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.ThrowingItems)
+        else if (colliderExit.gameObject.layer == LevelDatas.Layers.ThrowingItems)
         {
             _currentThrowingItem = null;
         }
-        else if (colliderEnter.gameObject.layer == LevelDatas.Layers.Machines)
+        else if (colliderExit.gameObject.layer == LevelDatas.Layers.Machines)
         {
             _currentMachine = null;
         }
@@ -1042,9 +1042,9 @@ public class Hero : CreatureHero, IPlayerControledObject
         AmmoReloadTimePauseReset();
 
         bool isRight = !_currentThrowingItem.IsFrontPosition;
-        bool lookToLeft = !_isLookToLeft;
+        bool lookToRight = !_isLookToLeft;
         float sideValue = 0f;
-        if (isRight && !lookToLeft || !isRight && lookToLeft)
+        if (isRight && !lookToRight || !isRight && lookToRight)
         {
             sideValue = 1f;
         }
@@ -1068,7 +1068,7 @@ public class Hero : CreatureHero, IPlayerControledObject
 
         SoundThrowTake();
         _throwedObjectId = _currentThrowingItem.ItemObjectId;
-        _currentWeaponPref = _controller.GenerateHeroWeaponBarchar(ThrowItemPlace);
+        _currentWeapon = _controller.GenerateHeroWeaponBarchar(ThrowItemPlace);
 
         _currentThrowingItem.gameObject.SetActive(false);
         Destroy(_currentThrowingItem.gameObject);
@@ -1079,10 +1079,10 @@ public class Hero : CreatureHero, IPlayerControledObject
         SoundThrowFly();
         AmmoReloadTimePauseReset();
         _controller.CameraLogic.ShakeThrowDo();
-        _controller.GenerateSetHeroWeaponPlacer(_currentWeaponPref.TransformObject);
-        _currentWeaponPref.MoveDirection(new Vector3((_isLookToLeft ? -1 : 1), 0f, 0f));
-        _currentWeaponPref.SetAsCollided();
-        _currentWeaponPref = null;
+        _controller.GenerateSetHeroWeaponPlacer(_currentWeapon.TransformObject);
+        _currentWeapon.MoveDirection(new Vector3((_isLookToLeft ? -1 : 1), 0f, 0f));
+        _currentWeapon.SetAsCollided();
+        _currentWeapon = null;
     }
 
     void ClimbToMachineDo()
@@ -1215,8 +1215,8 @@ public class Hero : CreatureHero, IPlayerControledObject
         _heroMoveDoorNextDoor = nextDoor;
         _heroPositionForDoorByZ = 0f;
 
-        _heroDoorPosCheckByX = currentDoor.DoorPositionForHero().x;
-        _heroDoorPosHeroCheckByX = base.transform.localPosition.x;
+        _heroDoorPosTargetX = currentDoor.DoorPositionForHero().x;
+        _heroDoorPosStartX = base.transform.localPosition.x;
         _heroDoorPosTimerX = 0f;
 
         _targetOffsetX = 0f;
@@ -1248,7 +1248,7 @@ public class Hero : CreatureHero, IPlayerControledObject
             SetZ(_heroPositionForDoorByZ > _heroPositionForDoorMax ? _heroPositionForDoorMax : _heroPositionForDoorByZ);
 
             _heroDoorPosTimerX += Time.deltaTime;
-            SetX(Mathf.Lerp(_heroDoorPosHeroCheckByX, _heroDoorPosCheckByX, _heroDoorPosTimerX));
+            SetX(Mathf.Lerp(_heroDoorPosStartX, _heroDoorPosTargetX, _heroDoorPosTimerX));
 
             if (_heroPositionForDoorByZ >= _heroPositionForDoorMax)
             {
@@ -1556,8 +1556,8 @@ public class Hero : CreatureHero, IPlayerControledObject
             {
                 if (!door.IsOpened)
                 {
-                    var result = door.Open(_controller, true);
-                    if (result)
+                    var needKey = door.Open(_controller, true);
+                    if (needKey)
                     {
                         SpriteDoorNeedKey.EventShow();
                     }
