@@ -67,7 +67,7 @@ public class Boss1Logic : BossBaseLogic
     private float _roarTime;
 
     private float _roarLayerSpeed = 4;
-    private float _roarLayerTime = 0;
+    private float _roarLayerWeight = 0;
 
     private float _roarPauseTime = 2;
 
@@ -357,12 +357,12 @@ public class Boss1Logic : BossBaseLogic
     {
         if (colliderEnter.gameObject.layer == LevelDatas.Layers.TriggerEnemy)
         {
-            var tt = colliderEnter.gameObject.GetComponent<ActionTriggerEnemyLogic>();
+            var trigger = colliderEnter.gameObject.GetComponent<ActionTriggerEnemyLogic>();
 
             int route = 0;
-            if (tt != null)
+            if (trigger != null)
             {
-                route = tt.TriggerParam;
+                route = trigger.TriggerParam;
                 if (route < 0)
                 {
                     _routeCanChange = true;
@@ -625,7 +625,7 @@ public class Boss1Logic : BossBaseLogic
 
         if (_inRoar)
         {
-            _roarLayerTime += Time.deltaTime * _roarLayerSpeed;
+            _roarLayerWeight += Time.deltaTime * _roarLayerSpeed;
             _roarTime += Time.deltaTime;
 
             if (_roarTime >= _roarTimeTotal)
@@ -636,7 +636,7 @@ public class Boss1Logic : BossBaseLogic
         else
         {
             _roarPauseTime -= Time.deltaTime;
-            _roarLayerTime -= Time.deltaTime * _roarLayerSpeed;
+            _roarLayerWeight -= Time.deltaTime * _roarLayerSpeed;
 
             if (_roarPauseTime <= 0)
             {
@@ -644,8 +644,8 @@ public class Boss1Logic : BossBaseLogic
             }
         }
 
-        _roarLayerTime = _roarLayerTime < 0 ? 0 : _roarLayerTime > 1 ? 1 : _roarLayerTime;
-        Anim.SetLayerWeight(_animLayerRoar, _roarLayerTime);
+        _roarLayerWeight = _roarLayerWeight < 0 ? 0 : _roarLayerWeight > 1 ? 1 : _roarLayerWeight;
+        Anim.SetLayerWeight(_animLayerRoar, _roarLayerWeight);
     }
 
     private void Blink()

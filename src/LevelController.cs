@@ -83,7 +83,7 @@ public class LevelController : MonoBehaviour
     private GameObject _effectBloodMeatPref;
     private GameObject _effectBubbleBlowPref;
     private GameObject _effectGhostBubblePref;
-    private GameObject _effectMagicGuffPref;
+    private GameObject _effectMagicBuffPref;
     private GameObject _effectDustDirtyPref;
     
     private GameObject _scorePref;
@@ -398,8 +398,8 @@ public class LevelController : MonoBehaviour
         foreach (GameObject obj in allObjects)
         {
             if (obj.layer != LevelDatas.Layers.Items) continue;
-            ItemLogic t = obj.GetComponentInChildren<ItemLogic>();
-            if (t == null || !t.IsSecret) continue;
+            ItemLogic item = obj.GetComponentInChildren<ItemLogic>();
+            if (item == null || !item.IsSecret) continue;
             SecretInited();
         }
     }
@@ -430,7 +430,7 @@ public class LevelController : MonoBehaviour
         _effectBloodMeatPref = Resources.Load("Prefabs/Effects/bloodMeatPref", typeof(GameObject)) as GameObject;
         _effectBubbleBlowPref = Resources.Load("Prefabs/Effects/bubbleBlowPref", typeof(GameObject)) as GameObject;
         _effectGhostBubblePref = Resources.Load("Prefabs/Effects/ghostBubblePref", typeof(GameObject)) as GameObject;
-        _effectMagicGuffPref = Resources.Load("Prefabs/Effects/magicBuffPref", typeof(GameObject)) as GameObject;
+        _effectMagicBuffPref = Resources.Load("Prefabs/Effects/magicBuffPref", typeof(GameObject)) as GameObject;
         _effectDustDirtyPref = Resources.Load("Prefabs/Effects/dustDirtyPref", typeof(GameObject)) as GameObject;
 
         _weaponKnifePref = Resources.Load("Prefabs/Weapons/weaponKnifePref", typeof(GameObject)) as GameObject;
@@ -441,25 +441,25 @@ public class LevelController : MonoBehaviour
     public void CreateEnemy(EnemyTypes enemyType, Vector3 pos, List<Vector3> routes, HeartsDropperLogic dropper, int enemyIndex)
     {
 
-        GameObject o = null;
+        GameObject prefab = null;
         switch (enemyType)
         {
-            case EnemyTypes.Zombie: o = _enemyZombiePref; break;
-            case EnemyTypes.Babka: o = _enemyBabkaPref; break;
-            case EnemyTypes.Eye: o = _enemyEyePref; break;
-            case EnemyTypes.Head: o = _enemyHeadPref; break;
-            case EnemyTypes.HeadGhost: o = _enemyHeadGhostPref; break;
-            case EnemyTypes.Slug: o = _enemySlugPref; break;
-            case EnemyTypes.Sceleton: o = _enemySceletonPref; break;
+            case EnemyTypes.Zombie: prefab = _enemyZombiePref; break;
+            case EnemyTypes.Babka: prefab = _enemyBabkaPref; break;
+            case EnemyTypes.Eye: prefab = _enemyEyePref; break;
+            case EnemyTypes.Head: prefab = _enemyHeadPref; break;
+            case EnemyTypes.HeadGhost: prefab = _enemyHeadGhostPref; break;
+            case EnemyTypes.Slug: prefab = _enemySlugPref; break;
+            case EnemyTypes.Sceleton: prefab = _enemySceletonPref; break;
         }
         
-        if (o == null)
+        if (prefab == null)
         {
             Debug.LogError("Не инициализирован префаб врага с типом '" + enemyType + "' в LevelController (функция CreateEnemy)");
             return;
         }
 
-        GameObject tempEn = Instantiate(o, Vector3.zero, Quaternion.identity);
+        GameObject tempEn = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         tempEn.transform.SetParent(EnemiesPlacer.transform);
         tempEn.transform.localPosition = pos;
         tempEn.transform.localScale = Vector3.one;
@@ -664,7 +664,7 @@ public class LevelController : MonoBehaviour
 
     public void EffectMagicBuff(Vector3 pos)
     {
-        GameObject tempEn = Instantiate(_effectMagicGuffPref, Vector3.zero, Quaternion.identity);
+        GameObject tempEn = Instantiate(_effectMagicBuffPref, Vector3.zero, Quaternion.identity);
         tempEn.transform.SetParent(EffectsPlacer.transform);
         tempEn.transform.localPosition = pos;
         tempEn.transform.localScale = Vector3.one;
@@ -725,11 +725,11 @@ public class LevelController : MonoBehaviour
         tempEn.transform.localScale = Vector3.one;
         tempEn.transform.localRotation = Quaternion.identity;
 
-        WeaponHeroLogic w = tempEn.GetComponentInChildren<WeaponHeroLogic>();
+        WeaponHeroLogic weapon = tempEn.GetComponentInChildren<WeaponHeroLogic>();
         int ammoCount = 1;
-        w.Init(this, ammoCount, 1.3f);
+        weapon.Init(this, ammoCount, 1.3f);
 
-        return w;
+        return weapon;
     }
 
     public SoundController GetSoundController()
@@ -1086,7 +1086,7 @@ public class LevelController : MonoBehaviour
     /// <param name="isLookToLeft">смотрит ли герой влево</param>
     private void HeroFireGenerateRays(Vector3 firePos, Vector3 directionNormal, float range, HeroLookVert lookDir, bool isLookToLeft)
     {
-        float distX = 0.4f;
+        float distY = 0.4f;
         _heroFireRays.Clear();
 
         firePos.x += isLookToLeft ? 0.5f : -0.5f;
@@ -1102,13 +1102,13 @@ public class LevelController : MonoBehaviour
             Vector3 firePos2 = firePos;
             firePos2.y -= 0.2f;
             Vector3 target2 = target;
-            target2.y -= distX;
+            target2.y -= distY;
             _heroFireRays.Add(new HeroFireRayData(firePos2, target2, true));
 
             Vector3 firePos3 = firePos;
             firePos3.y += 0.2f;
             Vector3 target3 = target;
-            target3.y += distX;
+            target3.y += distY;
             _heroFireRays.Add(new HeroFireRayData(firePos3, target3, true));
         }
         else if (lookDir == HeroLookVert.UP)
