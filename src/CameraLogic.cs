@@ -56,19 +56,19 @@ public class CameraLogic : U.MonoBehaviour
     {
         _cameraPosition = gameObject.transform.localPosition;
 
-        float desiredX = target.z - 8f;
-        float desiredY = target.x;
-        float desiredZ = target.y + 2f;
+        float desiredX = target.x;
+        float desiredY = target.y + 2f;
+        float desiredZ = target.z - 8f;
 
         if (!withSmooth)
         {
-            gameObject.transform.localPosition = new U.Vector3(desiredY, desiredZ, desiredX);
+            gameObject.transform.localPosition = new U.Vector3(desiredX, desiredY, desiredZ);
         }
         else
         {
             // Плавное приближение
             gameObject.transform.localPosition = U.Vector3.Lerp(_cameraPosition,
-                new U.Vector3(desiredY, desiredZ, desiredX), U.Time.deltaTime * _smoothSpeed);
+                new U.Vector3(desiredX, desiredY, desiredZ), U.Time.deltaTime * _smoothSpeed);
         }
 
         UpdateParalax();

@@ -184,7 +184,7 @@ public class CreatureFly : Creature
             }
         }
 
-        float legsTraceX = newX + _leftLegOffsetX;
+        float leftLegTraceX = newX + _leftLegOffsetX;
         float rightLegTraceX = newX + _rightLegOffsetX;
 
         // Если бежим вверх по линии
@@ -194,8 +194,8 @@ public class CreatureFly : Creature
             float oldUpVal = oldY + GetHeight();
 
             U.RaycastHit raycastHitLegSide;
-            if (U.Physics.Linecast(new U.Vector3(legsTraceX, oldUpVal, newZ),
-                new U.Vector3(legsTraceX, currentNextUpVal, newZ), out raycastHitLegSide, _layerPlatformMask) ||
+            if (U.Physics.Linecast(new U.Vector3(leftLegTraceX, oldUpVal, newZ),
+                new U.Vector3(leftLegTraceX, currentNextUpVal, newZ), out raycastHitLegSide, _layerPlatformMask) ||
                 U.Physics.Linecast(new U.Vector3(rightLegTraceX, oldUpVal, newZ),
                     new U.Vector3(rightLegTraceX, currentNextUpVal, newZ), out raycastHitLegSide, _layerPlatformMask))
             {
@@ -216,16 +216,16 @@ public class CreatureFly : Creature
             }
             else
             {
-                float currentNextDownVal = oldY;
-                float currentNextUpVal = newY - StepSize;
+                float linecastTop = oldY;
+                float linecastBottom = newY - StepSize;
 
                 U.RaycastHit raycastHitLegSide;
-                if (U.Physics.Linecast(new U.Vector3(legsTraceX, currentNextDownVal, newZ),
-                    new U.Vector3(legsTraceX, currentNextUpVal, newZ), out raycastHitLegSide, _layerPlatformMask) ||
-                    U.Physics.Linecast(new U.Vector3(rightLegTraceX, currentNextDownVal, newZ),
-                        new U.Vector3(rightLegTraceX, currentNextUpVal, newZ), out raycastHitLegSide, _layerPlatformMask))
+                if (U.Physics.Linecast(new U.Vector3(leftLegTraceX, linecastTop, newZ),
+                    new U.Vector3(leftLegTraceX, linecastBottom, newZ), out raycastHitLegSide, _layerPlatformMask) ||
+                    U.Physics.Linecast(new U.Vector3(rightLegTraceX, linecastTop, newZ),
+                        new U.Vector3(rightLegTraceX, linecastBottom, newZ), out raycastHitLegSide, _layerPlatformMask))
                 {
-                    newY = currentNextDownVal + StepSize;
+                    newY = linecastTop + StepSize;
                     newY = newY > oldY ? oldY : newY;
                     _frameCollided = true;
                 }

@@ -245,7 +245,7 @@ public class CreatureHero : Creature
             }
         }
 
-        float legsTraceX = newX + _leftLegOffsetX;
+        float leftLegTraceX = newX + _leftLegOffsetX;
         float rightLegTraceX = newX + _rightLegOffsetX;
 
         // Jump Move
@@ -275,8 +275,8 @@ public class CreatureHero : Creature
 
             U.RaycastHit raycastHitLegSide;
             if (U.Physics.Linecast(
-                    new U.Vector3(legsTraceX, oldUpVal, 0f),
-                    new U.Vector3(legsTraceX, currentNextUpVal, 0f),
+                    new U.Vector3(leftLegTraceX, oldUpVal, 0f),
+                    new U.Vector3(leftLegTraceX, currentNextUpVal, 0f),
                     out raycastHitLegSide,
                     _layerPlatformMask)
                 || U.Physics.Linecast(
@@ -299,22 +299,22 @@ public class CreatureHero : Creature
         }
         else if (newY < oldY)
         {
-            float currentNextDownVal = oldY;
-            float currentNextUpVal = newY - StepSize;
+            float linecastTop = oldY;
+            float linecastBottom = newY - StepSize;
 
             U.RaycastHit raycastHitLegSide;
             if (U.Physics.Linecast(
-                    new U.Vector3(legsTraceX, currentNextDownVal, 0f),
-                    new U.Vector3(legsTraceX, currentNextUpVal, 0f),
+                    new U.Vector3(leftLegTraceX, linecastTop, 0f),
+                    new U.Vector3(leftLegTraceX, linecastBottom, 0f),
                     out raycastHitLegSide,
                     _layerPlatformMask)
                 || U.Physics.Linecast(
-                    new U.Vector3(rightLegTraceX, currentNextDownVal, 0f),
-                    new U.Vector3(rightLegTraceX, currentNextUpVal, 0f),
+                    new U.Vector3(rightLegTraceX, linecastTop, 0f),
+                    new U.Vector3(rightLegTraceX, linecastBottom, 0f),
                     out raycastHitLegSide,
                     _layerPlatformMask))
             {
-                newY = currentNextDownVal + StepSize;
+                newY = linecastTop + StepSize;
                 newY = newY > oldY ? oldY : newY;
                 _jumpHeight = 0f;
                 _jumpSpeedDif = 0f;
@@ -354,8 +354,8 @@ public class CreatureHero : Creature
                     float linecastBottom = newY;
 
                     U.RaycastHit raycastHitLegSide;
-                    if (U.Physics.Linecast(new U.Vector3(legsTraceX, linecastTop, 0f),
-                            new U.Vector3(legsTraceX, linecastBottom, 0f),
+                    if (U.Physics.Linecast(new U.Vector3(leftLegTraceX, linecastTop, 0f),
+                            new U.Vector3(leftLegTraceX, linecastBottom, 0f),
                             out raycastHitLegSide,
                             _layerPlatformMask)
                         || U.Physics.Linecast(new U.Vector3(rightLegTraceX, linecastTop, 0f),

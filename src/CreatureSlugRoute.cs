@@ -16,7 +16,7 @@ public class CreatureSlugRoute {
         Time = time;
     }
 
-    public static CreatureSlugRoute GetRandom(CreatureSlugRoute lastRoute, CreatureSlugFrameStops lastVertPos) {
+    public static CreatureSlugRoute GetRandom(CreatureSlugRoute lastRoute, CreatureSlugFrameStops lastVertStop) {
         // After any direction at or beyond Idle2 in the enum order, only a horizontal move may
         // follow.
         if (lastRoute != null && lastRoute.Dir >= CreatureSlugRouteDir.Idle2) {
@@ -31,11 +31,11 @@ public class CreatureSlugRoute {
         not1 = lastRoute == null ? CreatureSlugRouteDir.Idle : lastRoute.Dir;
         // After stopping at a ceiling the upward jumps are excluded, after a floor the downward
         // ones.
-        if (lastVertPos == CreatureSlugFrameStops.Up) {
+        if (lastVertStop == CreatureSlugFrameStops.Up) {
             not2 = CreatureSlugRouteDir.JumpUpRight;
             not3 = CreatureSlugRouteDir.JumpUpLeft;
         }
-        if (lastVertPos == CreatureSlugFrameStops.Down) {
+        if (lastVertStop == CreatureSlugFrameStops.Down) {
             not2 = CreatureSlugRouteDir.JumpDownRight;
             not3 = CreatureSlugRouteDir.JumpDownLeft;
         }

@@ -36,9 +36,9 @@ public class EnMeatBone : CreatureMeat
         var speed = MathHelpers.GetRandomNumber(9f, 10f) * speedRate;
         var width = 0.59f;
         var height = 0.5f;
-        var depth = 2f;
+        var weight = 2f;
 
-        InitCreatureMeat(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, depth, speed);
+        InitCreatureMeat(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, weight, speed);
         _lastFramesFlags = CreatureManFrame.IDLE;
 
         InitAnimations();

@@ -34,11 +34,11 @@ public class EnMeatBrain : CreatureMeat
         _controller = controller;
 
         float speed = MathHelpers.GetRandomNumber(9f, 10f) * speedRate;
-        float jumpSpeed = 0.59f;
-        float dampingY = 0.5f;
-        float gravityRate = 2f;      
+        float width = 0.59f;
+        float height = 0.5f;
+        float weight = 2f;      
 
-        InitCreatureMeat(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, jumpSpeed, dampingY, gravityRate, speed);
+        InitCreatureMeat(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, width, height, weight, speed);
 
         _lastFramesFlags = CreatureManFrame.IDLE;
 
@@ -166,8 +166,8 @@ public class EnMeatBrain : CreatureMeat
 
         _toRot = Quaternion.AngleAxis(sourceRot.eulerAngles.z + (20f * this._rotateDir), new Vector3(0f, 0f, 1f));
 
-        var toRot = Quaternion.Slerp(sourceRot, _toRot, _rotateSpeed);
-        this.Sprite.transform.eulerAngles = new Vector3(sourceRot.eulerAngles.x, sourceRot.eulerAngles.y, toRot.eulerAngles.z);
+        var newRot = Quaternion.Slerp(sourceRot, _toRot, _rotateSpeed);
+        this.Sprite.transform.eulerAngles = new Vector3(sourceRot.eulerAngles.x, sourceRot.eulerAngles.y, newRot.eulerAngles.z);
     }
 
     private void DoRotateLastDo()

@@ -82,9 +82,9 @@ public class EnemyBabka : CreatureMan, IEnemy, IEnemyAnimationEvents
 
 		float width = 0.8f;
 		float height = 1f;
-		float legs = 8f;
+		float weight = 8f;
 
-		InitCreatureMan(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, legs);
+		InitCreatureMan(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, weight);
 		_lastFramesFlags = CreatureManFrame.IDLE;
 		Alive = true;
 		Dangerous = false;

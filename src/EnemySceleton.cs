@@ -74,17 +74,17 @@ public class EnemySceleton : CreatureMan, IEnemy
 
         Alive = true;
 
-        float height = 0.8f;
-        float width = 1.3f;
+        float width = 0.8f;
+        float height = 1.3f;
         float weight = 8f;
 
-        InitCreatureMan(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, height, width, weight);
+        InitCreatureMan(this.gameObject.transform.localPosition.x, this.gameObject.transform.localPosition.y, width, height, weight);
 
         this._lastFramesFlags = CreatureManFrame.IDLE;
 
         Boomable = false;
         Dangerous = false;
-        SetLegsOffsets(height / 2);
+        SetLegsOffsets(width / 2);
 
         InitAnimations();
 
@@ -170,13 +170,13 @@ public class EnemySceleton : CreatureMan, IEnemy
 
         sourcePos.y += GetHeight() / 2;
 
-        Vector3 pos = (this.transform.position - this._controller.HeroLogic.transform.position).normalized;
+        Vector3 dir = (this.transform.position - this._controller.HeroLogic.transform.position).normalized;
 
-        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(0, Vector3.back) * pos, 1f);
-        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(20, Vector3.back) * pos, 1f);
-        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(-20, Vector3.back) * pos, 1f);
-        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(40, Vector3.back) * pos, 1f);
-        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(-40, Vector3.back) * pos, 1f);
+        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(0, Vector3.back) * dir, 1f);
+        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(20, Vector3.back) * dir, 1f);
+        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(-20, Vector3.back) * dir, 1f);
+        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(40, Vector3.back) * dir, 1f);
+        this._controller.GenerateEnemyMeatBone(sourcePos, Quaternion.AngleAxis(-40, Vector3.back) * dir, 1f);
 
         TalkToHeartDropperOnDie();
 
@@ -365,18 +365,18 @@ public class EnemySceleton : CreatureMan, IEnemy
         dir = dir > 0 ? 1 : dir < 0 ? -1 : 0;
 
         // --- check not to fall
-        Vector3 sorucePos = this.gameObject.transform.localPosition;
+        Vector3 rayFrom = this.gameObject.transform.localPosition;
 
-        sorucePos.x += dir * (this.GetWidth() / 2);
-        sorucePos.y += this.GetHeight() / 2;
+        rayFrom.x += dir * (this.GetWidth() / 2);
+        rayFrom.y += this.GetHeight() / 2;
 
-        Vector3 startPos = sorucePos;
+        Vector3 rayTo = rayFrom;
 
-        startPos.y -= (this.GetHeight() / 2) + 0.3f; // up bound
+        rayTo.y -= (this.GetHeight() / 2) + 0.3f; // 0.3 below the feet
 
         RaycastHit ray_hit;
 
-        bool rayCast = Physics.Linecast(sorucePos, startPos, out ray_hit, _layerPlatformMask);
+        bool rayCast = Physics.Linecast(rayFrom, rayTo, out ray_hit, _layerPlatformMask);
 
         if (!rayCast)
         {

@@ -160,10 +160,10 @@ public class EnemySlug : CreatureSlug, IEnemy
 
         Vector3 sourcePos = this.transform.position;
 
-        Vector3 pos = (this.transform.position - this._controller.HeroLogic.transform.position).normalized;
+        Vector3 dir = (this.transform.position - this._controller.HeroLogic.transform.position).normalized;
 
-        this._controller.GenerateEnemyMeatGreen(sourcePos, Quaternion.AngleAxis(10, Vector3.back) * pos, 1f);
-        this._controller.GenerateEnemyMeatGreen(sourcePos, Quaternion.AngleAxis(-10, Vector3.back) * pos, 1f);
+        this._controller.GenerateEnemyMeatGreen(sourcePos, Quaternion.AngleAxis(10, Vector3.back) * dir, 1f);
+        this._controller.GenerateEnemyMeatGreen(sourcePos, Quaternion.AngleAxis(-10, Vector3.back) * dir, 1f);
 
         TalkToHeartDropperOnDie();
 
@@ -287,22 +287,22 @@ public class EnemySlug : CreatureSlug, IEnemy
 
         Vector3 startPos = base.gameObject.transform.position;
 
-        Vector3 destFromPos = this._controller.HeroLogic.transform.position;
+        Vector3 heroPos = this._controller.HeroLogic.transform.position;
 
-        destFromPos.y += 0.3f;
+        heroPos.y += 0.3f;
 
         // pursuit distance
-        if (IxradexFramework.Maths.VectorHelpers.Vector3DistanceWithoutZ(startPos, destFromPos) <= this._pursuitDistance)
+        if (IxradexFramework.Maths.VectorHelpers.Vector3DistanceWithoutZ(startPos, heroPos) <= this._pursuitDistance)
         {
             int collidersMask = LevelDatas.LayerMasks.Colliders;
 
             RaycastHit ray_hit;
 
-            bool rayCast = Physics.Linecast(startPos, destFromPos, out ray_hit, collidersMask);
+            bool rayCast = Physics.Linecast(startPos, heroPos, out ray_hit, collidersMask);
 
             if (rayCast && ray_hit.collider != null) return;
 
-            Vector2 vector = destFromPos - startPos;
+            Vector2 vector = heroPos - startPos;
 
             float angle = Vector2.SignedAngle(Vector2.right, vector);
 

@@ -57,9 +57,9 @@ public class EnemyZombie : CreatureMan, IEnemy
         Alive = true;
         var width = 0.8f;
         var height = 1.3f;
-        var depth = 8f;
+        var weight = 8f;
         
-        InitCreatureMan(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, depth);
+        InitCreatureMan(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y, width, height, weight);
         _lastFramesFlags = CreatureManFrame.IDLE;
 
         SetLegsOffsets(width / 2f);
@@ -275,10 +275,10 @@ public class EnemyZombie : CreatureMan, IEnemy
             {
                 _randomTime = 0f;
 
-                int min = (_routeNextIndex > 0) ? _routeNextIndex - 1 : Routes.Count - 1;
-                int max = (_routeNextIndex + 1 >= Routes.Count) ? 0 : _routeNextIndex + 1;
-                max = (max == min) ? ((max + 1 >= Routes.Count) ? 0 : max + 1) : max;
-                _routeNextIndex = MathHelpers.Random(min, max);
+                int left = (_routeNextIndex > 0) ? _routeNextIndex - 1 : Routes.Count - 1;
+                int right = (_routeNextIndex + 1 >= Routes.Count) ? 0 : _routeNextIndex + 1;
+                right = (right == left) ? ((right + 1 >= Routes.Count) ? 0 : right + 1) : right;
+                _routeNextIndex = MathHelpers.Random(left, right);
                 _routeCurrent = null;
             }
         }
@@ -389,10 +389,10 @@ public class EnemyZombie : CreatureMan, IEnemy
 
         var myPoint = gameObject.transform.position;
         myPoint.y += GetHeight() / 2f;
-        var enemyPoint = _hero.transform.position;
-        if (VectorHelpers.Vector3DistanceWithoutZ(myPoint, enemyPoint) <= _pursuitDistance)
+        var heroPoint = _hero.transform.position;
+        if (VectorHelpers.Vector3DistanceWithoutZ(myPoint, heroPoint) <= _pursuitDistance)
         {
-            var yDif = myPoint.y - enemyPoint.y;
+            var yDif = myPoint.y - heroPoint.y;
             if (yDif > 2f || yDif < -2f)
             {
                 return;
@@ -409,7 +409,7 @@ public class EnemyZombie : CreatureMan, IEnemy
             var layerColliderMask = LevelDatas.LayerMasks.Colliders | LevelDatas.LayerMasks.Hero;
             RaycastHit hit;
 
-            if (myPoint.x-enemyPoint.x > 0f && Physics.Linecast(myPoint, new Vector3(myPoint.x-_pursuitDistance, myPoint.y, myPoint.z), out hit, layerColliderMask))
+            if (myPoint.x-heroPoint.x > 0f && Physics.Linecast(myPoint, new Vector3(myPoint.x-_pursuitDistance, myPoint.y, myPoint.z), out hit, layerColliderMask))
             {
                 if (hit.collider != null && hit.collider.transform.gameObject.layer == LevelDatas.Layers.Colliders)
                 {
@@ -417,7 +417,7 @@ public class EnemyZombie : CreatureMan, IEnemy
                 }
             }
 
-            if (myPoint.x-enemyPoint.x < 0f && Physics.Linecast(myPoint, new Vector3(myPoint.x+_pursuitDistance, myPoint.y, myPoint.z), out hit, layerColliderMask))
+            if (myPoint.x-heroPoint.x < 0f && Physics.Linecast(myPoint, new Vector3(myPoint.x+_pursuitDistance, myPoint.y, myPoint.z), out hit, layerColliderMask))
             {
                 if (hit.collider != null && hit.collider.transform.gameObject.layer == LevelDatas.Layers.Colliders)
                 {
