@@ -184,9 +184,9 @@ public class HeartsDropperLogic : MonoBehaviour
 
         this.AnimationSpawn();
 
-        var r = MathHelpers.Percent(_spawnTotalTime, _spawnTotalTime - _minSpawnTime);
+        var percent = MathHelpers.Percent(_spawnTotalTime, _spawnTotalTime - _minSpawnTime);
 
-        Spawner.Doing(r);
+        Spawner.Doing(percent);
 
         Spawner.SpawnUpdate();
 

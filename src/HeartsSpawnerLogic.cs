@@ -3,7 +3,7 @@ using UnityEngine;
 public class HeartsSpawnerLogic : MonoBehaviour
 {
     public GameObject ShpereToRotating;
-    private float _perses;
+    private float _percent;
     public void Init()
     {
         gameObject.SetActive(true);
@@ -14,16 +14,16 @@ public class HeartsSpawnerLogic : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void Doing(float pers)
+    public void Doing(float percent)
     {
-        _perses = pers;
+        _percent = percent;
     }
 
     public void SpawnUpdate()
     {
         ShpereToRotating.transform.Rotate(Vector3.forward, 40 * Time.deltaTime);
-        _perses = _perses > 100 ? 100 : _perses < 0 ? 0 : _perses;
-        gameObject.transform.localScale = Vector3.one * (_perses / 100);
-        _perses -= Time.deltaTime * 300;
+        _percent = _percent > 100 ? 100 : _percent < 0 ? 0 : _percent;
+        gameObject.transform.localScale = Vector3.one * (_percent / 100);
+        _percent -= Time.deltaTime * 300;
     }
 }

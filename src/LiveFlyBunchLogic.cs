@@ -28,13 +28,13 @@ public class LiveFlyBunchLogic : MonoBehaviour
     void Update()
     {
         var heroPos = _hero.GetCenterPosition();
-        var isClosest = VectorHelpers.Vector3Distance(this.transform.position, heroPos) <= DistToHero;
+        var isHeroNear = VectorHelpers.Vector3Distance(this.transform.position, heroPos) <= DistToHero;
 
         foreach (var lf in Flyes)
         {
             if (IsCheckHero)
             {
-                if (isClosest)
+                if (isHeroNear)
                     lf.CheckHeroPos(heroPos, DistToHero);
                 else lf.ResetPriorPos();
 

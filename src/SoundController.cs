@@ -67,7 +67,7 @@ public class SoundController : MonoBehaviour {
     private Boolean _musicInFading = false;
     private Int32 _musicFadeDir = 0; // -1 out, 1 in
 
-    private Boolean _soundHeroModeOn = false;
+    private Boolean _soundHeroMoveOn = false;
     private Single _soundHeroMoveTime = 0.0f;
     private Single _soundHeroMoveStepTime = 0.2f;
 
@@ -223,16 +223,16 @@ public class SoundController : MonoBehaviour {
 
 	public void SoundHeroMovePlay()
 	{
-        if (_soundHeroModeOn)
+        if (_soundHeroMoveOn)
             return;
         
-        _soundHeroModeOn = true;
+        _soundHeroMoveOn = true;
         _soundHeroMoveTime = _soundHeroMoveStepTime;
 	}
 
 	public void SoundHeroMoveStop()
 	{
-        _soundHeroModeOn = false;
+        _soundHeroMoveOn = false;
     }
 
     public void SoundEffectWinLineShowed()

@@ -34,7 +34,7 @@ public class SpriteBloodDrop : MonoBehaviour
 	private int _dropFrame = 4;
 
 	private int frame;
-	private float deltaTime;
+	private float _frameTime;
 
 	private float _precalcDistY = -100;
 	private bool _withSplash = true;
@@ -76,9 +76,9 @@ public class SpriteBloodDrop : MonoBehaviour
 		if (_timeToReload < _timeReloadStart) {
 			return;
 		}
-		deltaTime += Time.deltaTime;
-		if (deltaTime >= frameSeconds) {
-		    deltaTime -= frameSeconds;
+		_frameTime += Time.deltaTime;
+		if (_frameTime >= frameSeconds) {
+		    _frameTime -= frameSeconds;
 		    frame++;
 			if (loop) {
 			    frame %= _spritesCount;

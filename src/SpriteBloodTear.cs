@@ -18,7 +18,7 @@ public class SpriteBloodTear : MonoBehaviour
 
     float frameSeconds = 0.1f;
     int frame;
-    float deltaTime;
+    float _frameTime;
 
     private Color _boomColor;
 
@@ -37,14 +37,14 @@ public class SpriteBloodTear : MonoBehaviour
 		_speed = MathHelpers.GetRandomNumber(5f, 7.5f);
 	}
 	private void UpdateBoomDo() {
-		deltaTime += Time.deltaTime;
-		_boomColor.a -= 0.9f * deltaTime;
+		_frameTime += Time.deltaTime;
+		_boomColor.a -= 0.9f * _frameTime;
 		SpriteRenderer.color = _boomColor;
 
 		if (_withSplash) {
 		    // A long frame may advance several splash frames; the last sprite is held.
-		    while (deltaTime >= frameSeconds) {
-		        deltaTime -= frameSeconds;
+		    while (_frameTime >= frameSeconds) {
+		        _frameTime -= frameSeconds;
 		        frame++;
 				if (frame >= _spritesBoomCount) {
 					frame = _spritesBoomCount-1;

@@ -15,7 +15,7 @@ public class SpriteBubbleBlow : MonoBehaviour
 	private int _spritesCount;
 
 	private int frame;
-	private float deltaTime;
+	private float _frameTime;
 
 	private bool _isColorAlphaDown;
 
@@ -61,9 +61,9 @@ public class SpriteBubbleBlow : MonoBehaviour
 		currPos += (Vector3)_dir * Time.deltaTime * _speed;
 		transform.position = currPos;
 
-		deltaTime += Time.deltaTime;
-		if (deltaTime >= frameSeconds) {
-		    deltaTime -= frameSeconds;
+		_frameTime += Time.deltaTime;
+		if (_frameTime >= frameSeconds) {
+		    _frameTime -= frameSeconds;
 		    frame++;
 		    if (_isColorAlphaDown) {
 		    	// Alpha drops only on frame steps, by 1.1 times that frame's delta, not

@@ -161,15 +161,15 @@ public class TimblerLogic : MonoBehaviour
     /// </summary>
     void DebugDrawLine()
     {
-        float lineWidth = 2;
+        float halfLineWidth = 2;
 
         Vector3 pos = GetPosition();
 
         Vector3 posMin = pos;
-        posMin.Set(posMin.x - lineWidth, posMin.y + OffsetForHandY, posMin.z);
+        posMin.Set(posMin.x - halfLineWidth, posMin.y + OffsetForHandY, posMin.z);
 
         Vector3 posMax = pos;
-        posMax.Set(posMax.x + lineWidth, posMax.y + OffsetForHandY, posMax.z);
+        posMax.Set(posMax.x + halfLineWidth, posMax.y + OffsetForHandY, posMax.z);
 
         Debug.DrawLine(posMin, posMax, Color.red);
 

@@ -27,7 +27,7 @@ public class WeaponKnifeLogic : MonoBehaviour, IWeapon
     /// </summary>
     bool _movable = true;
 
-    int _animParamDie;
+    int _animParamFallTr;
 
     bool _soundOnEndPlayed;
 
@@ -49,12 +49,12 @@ public class WeaponKnifeLogic : MonoBehaviour, IWeapon
     {
         // The trigger name is hashed once at Init, so AnimationFall can pass the id instead of a
         // string.
-        _animParamDie = Animator.StringToHash("FallTr");
+        _animParamFallTr = Animator.StringToHash("FallTr");
     }
 
     void AnimationFall()
     {
-        Anim.SetTrigger(_animParamDie);
+        Anim.SetTrigger(_animParamFallTr);
     }
 
     public void MoveDirection(Vector3 dir)
