@@ -347,7 +347,7 @@ public class EnemyHead : CreatureFly, IEnemy {
 	}
 
 	private void AimSpeedUp () {
-		if (!_aimSpeedUpDoing) {//Забиваем на мест-тайм, когда стартанули эффект
+		if (!_aimSpeedUpDoing) {//звук только в начале ускорения
 			AudioPursuit.Play();
 		}
 		_aimSpeedUpDoing = true;

@@ -68,7 +68,7 @@ public class HeartsDropperLogic : MonoBehaviour
     private int _animParamDie;
     private int _animParamSpawn;
 
-    private Dictionary<int, HeartsDropperEnemyData> _enemyDataForSpawn = new Dictionary<int, HeartsDropperEnemyData>(); //IEnemy, time, count, max count
+    private Dictionary<int, HeartsDropperEnemyData> _enemyDataForSpawn = new Dictionary<int, HeartsDropperEnemyData>(); //enemy index: enemy type, time, routes, max count
 
     private float _spawnTime;
     private bool _isAlive = true;

@@ -1,6 +1,6 @@
 /*
- * The kinds of item the hero can pick up. Each has its own score and sound; the numbers follow
- * the order of the item sounds.
+ * The kinds of item the hero can pick up. Each has its own sound; the numbers follow the order of
+ * the item sounds.
  */
 public enum ItemTypes
 {
